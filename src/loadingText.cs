@@ -1,0 +1,30 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Loops a dots animation on the attached Text, retyping five dots each second forever.
+/// </summary>
+public class loadingText : MonoBehaviour {
+    Text tt;
+    Tweener dt;
+	// Use this for initialization
+	void Start () {
+        tt = transform.GetComponent<Text>();
+        over();
+    }
+    void over()
+    {
+        tt.text = string.Empty;
+        // OnKill restarts the animation, so each tween that finishes or is killed starts the next
+        // one.
+        dt = tt.DOText(".....", 1).OnKill(over);
+
+    }
+    private void OnDestroy()
+    {
+        // Removes the restart hook so that killing the tween on teardown does not start a new
+        // tween on a destroyed Text.
+        dt.OnKill(null);
+    }
+}
