@@ -69,7 +69,7 @@ public class MiniGame1NodeController : MonoBehaviour,IPointerClickHandler
                 // The sibling index must match the generator's NodeList order, which has 10
                 // entries.
                 Node.IsRed = MiniGame1Script.Instance.NodeList[transform.GetSiblingIndex()].IsRed;
-                SQLManager.GetInstance().GetOtherInfo("MiniGame1Color" + transform.GetSiblingIndex(), Node.IsRed ? "0" : "1", 0, 0);
+                SQLManager.GetInstance().SetOtherInfo("MiniGame1Color" + transform.GetSiblingIndex(), Node.IsRed ? "0" : "1", 0, 0);
             }
             else
             {
@@ -91,7 +91,7 @@ public class MiniGame1NodeController : MonoBehaviour,IPointerClickHandler
             if (s == string.Empty)
             {
                 Node.Number = MiniGame1Script.Instance.NodeList[transform.GetSiblingIndex()].Number;
-                SQLManager.GetInstance().GetOtherInfo("MiniGame1Number" + transform.GetSiblingIndex(), Node.Number + string.Empty, 0, 0);
+                SQLManager.GetInstance().SetOtherInfo("MiniGame1Number" + transform.GetSiblingIndex(), Node.Number + string.Empty, 0, 0);
             }
             else
                 Node.Number = System.Convert.ToInt32(s);
@@ -104,7 +104,7 @@ public class MiniGame1NodeController : MonoBehaviour,IPointerClickHandler
                 // Reading Instance first builds the generator, so the answer and the saved node
                 // values come from one puzzle.
                 Answer = MiniGame1Script.Instance.Anwser;
-                SQLManager.GetInstance().GetOtherInfo("MiniGame1Answer", Answer + string.Empty, 0, 0);
+                SQLManager.GetInstance().SetOtherInfo("MiniGame1Answer", Answer + string.Empty, 0, 0);
             }
             else
                 Answer = System.Convert.ToInt32(s);

@@ -284,20 +284,20 @@ PipeGameController : MonoBehaviour
             SQLManager.GetInstance().SetOtherInfo("PipeMap", JsonConvert.SerializeObject(PipeMap), 1, 2);
 
 
-            // IndexOf returns the first matching position. When two answer cells share a sprite
-            // name, both are checked against that first position only.
-            bool lineanwser = LineOneAnwserString.All((s) =>
+            // Each answer cell is checked at its own position: the lists are padded so that
+            // position i is cell i.
+            bool lineanwser = LineOneAnwserString.Select((s, i) =>
                               {
                                   if (s == string.Empty)
                                   {
                                       return true;
                                   }
-                                  if (s == PipeMap[LineOneAnwserString.IndexOf(s)])
+                                  if (s == PipeMap[i])
                                   {
                                       return true;
                                   }
                                   return false;
-                              });
+                              }).All(b => b);
             if (lineanwser)
             {
                 // The cabinet's open state is saved and the cabinet shown each time the line is
@@ -315,18 +315,18 @@ PipeGameController : MonoBehaviour
                 }
             }
 
-            bool lineanwser2 = LineTwoAnwserString.All((s) =>
+            bool lineanwser2 = LineTwoAnwserString.Select((s, i) =>
                               {
                                   if (s == string.Empty)
                                   {
                                       return true;
                                   }
-                                  if (s == PipeMap[LineTwoAnwserString.IndexOf(s)])
+                                  if (s == PipeMap[i])
                                   {
                                       return true;
                                   }
                                   return false;
-                              });
+                              }).All(b => b);
             if (lineanwser2)
             {
                 SQLManager.GetInstance().ChangeOPState(Guizi2.GetComponent<baseGuizi>().saveOpenInfoKey, 1, 2, true);

@@ -161,7 +161,7 @@ public class ProofGamePanelController : MonoBehaviour
         }
         else
         {
-            CurrentChance -=0;
+            CurrentChance -= 1;
             SQLManager.GetInstance().SetOtherInfo("ProofChance" + Level, "" + CurrentChance, 0, 0);
         }
       

@@ -120,7 +120,7 @@ PutBookScirpt: MonoBehaviour, IPointerClickHandler
         GameObject panelObj = gameSceneManager.instance.FindGlobalOBJ("scene" + 3);
         if (panelObj != null)
         {
-            if (GameManager.GetInstance().GetCurLevel() == 1)
+            if (GameManager.GetInstance().GetCurLevel() == 3)
             {
                 panelObj.GetComponent<scenePanel_common>().root.Find("btn_" + (BookBtnStartIndex + State - 1)).gameObject.SetActive(true);
             }
@@ -170,7 +170,7 @@ PutBookScirpt: MonoBehaviour, IPointerClickHandler
         GameObject panelObj = gameSceneManager.instance.FindGlobalOBJ("scene" + 3);
         if (panelObj != null)
         {
-            if (GameManager.GetInstance().GetCurLevel() == 1)
+            if (GameManager.GetInstance().GetCurLevel() == 3)
             {
                 panelObj.GetComponent<scenePanel_common>().root.Find("btn_" + (BookBtnStartIndex + State - 1)).gameObject.SetActive(false);
             }

@@ -793,11 +793,10 @@ public class PutItemopMore : baseGuizi
 
     bool checkIsOk()
     {
-        // This returns true as soon as any child of itemRoot is inactive, and false only when
-        // every child is active.
+        // True once an item stands in the slot: any one of the useItems is enough.
         for (int i = 0; i < itemRoot.childCount; i++)
         {
-            if (!itemRoot.GetChild(i).gameObject.activeSelf)
+            if (itemRoot.GetChild(i).gameObject.activeSelf)
             {
                 return true;
             }

@@ -126,7 +126,7 @@ public class common_show_zhi : MonoBehaviour
             Panel.GetComponent<Image>().DOFade(0f, GameManager.sceneAnimTime);
             Panel.GetComponent<CanvasGroup>().DOFade(0f, 0.7f);
             Panel.DOScale(new Vector3(0f, 0f, 0f), 0.2f).SetEase(Ease.InBack).OnKill(over);
-
+            return;
         }
 
 
