@@ -5,6 +5,27 @@ using DG.Tweening;
 using UnityEngine.UI;
 using System.Linq;
 
+/// <summary>
+/// Reacts to a click on one of the controller's nodes; the controller awaits it before saving and
+/// checking completion.
+/// </summary>
+public abstract class MiniGameNodeClick : MonoBehaviour
+{
+    public MiniGameController controller;
+
+    protected void Awake()
+    {
+        // Parts added at run time have no inspector value.
+        if (controller == null)
+        {
+            controller = GetComponent<MiniGameController>();
+        }
+        controller.ClickAction += NodeClick;
+    }
+
+    public abstract Task NodeClick(GameObject clickedGO);
+}
+
 public class MiniGameFadeClick:MiniGameNodeClick
 {
     /// <summary>

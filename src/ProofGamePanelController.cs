@@ -29,7 +29,7 @@ public class ProofGamePanelController : MonoBehaviour
     int Level;
     public Callback CB;
     public int CheckPointID;
-    string timeURL = "http://cgi.im.qq.com/cgi-bin/cgi_svrtime";
+    public string timeURL = "http://cgi.im.qq.com/cgi-bin/cgi_svrtime";
  
     public delegate void Callback();
     #region

@@ -164,8 +164,7 @@ namespace SQLiter
         /// <param name="value">数据</param>
         public void AddData(string name, int level, int scene, string value)
         {
-            // REPLACE swaps in the whole row for a repeated name; since value is UNIQUE too,
-            // storing a value another name already holds also removes that other row.
+            // REPLACE swaps in the whole row for a repeated name.
             _sqlString = "INSERT OR REPLACE INTO " +
                 SQL_TABLE_NAME + " (" + COL_NAME + "," + COL_LEVEL + "," + COL_SCENE + "," + COL_VALUE + ")" +
                          " VALUES ('" + Escape(name) + "'," + level + "," + scene + ",'" + Escape(value) + "');";
@@ -375,7 +374,7 @@ namespace SQLiter
                              + COL_NAME + " TEXT UNIQUE, "
                              + COL_LEVEL + " INTEGER, "
                              + COL_SCENE + " INTEGER, "
-                             + COL_VALUE + " TEXT UNIQUE)";
+                             + COL_VALUE + " TEXT)";
 
                 _command.CommandText = _sqlString;
                 _command.ExecuteNonQuery();

@@ -1,0 +1,179 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Job 8: text and key locks.</summary>
+public class TextLockTests : TestBase
+{
+    static Sprite Sp(string name) => Resources.Load<Sprite>("test/" + name);
+
+    [Fact]
+    public void Text_lock_opens_once_the_texts_read_the_answer()
+    {
+        var prize = new GameObject("prize");
+        prize.SetActive(false);
+        var game = Game<Text>(2, g =>
+        {
+            var setUp = Part<MiniGameGeneralTextSetUp>(g, p =>
+            {
+                p.Texts = new[] { "A", "B", "C" };
+                p.RandomSetUp = false;
+                p.textOrderCompletionChecks = new MiniGameTextOrderCompletionCheck[0];
+            });
+            Part<MiniGameGeneralTextClick>(g, p => Set(p, "setUp", setUp));
+            Part<MiniGameTextOrderCompletionCheck>(g, p => p.CorrectTextsOrder = new[] { "B", "A" });
+            Part<MiniGameCompleteSetActivation>(g, p => { p.ActiveGO = new[] { prize }; p.InactiveGO = new GameObject[0]; });
+        });
+        EngineLoop.Frame();
+        var text = game.Nodes.Select(n => n.GetComponent<Text>()).ToArray();
+        Assert.Equal("A", text[1].text);
+        Click(game.Nodes[1]);
+        Click(game.Nodes[1]);
+        Click(game.Nodes[1]);
+        Assert.Equal("A", text[1].text);
+        Assert.False(prize.activeSelf);
+        Click(game.Nodes[0]);
+        Assert.Equal("B", text[0].text);
+        Assert.True(prize.activeSelf);
+    }
+
+    [Fact]
+    public void Random_text_set_up_never_starts_on_the_answer()
+    {
+        var game = Game<Text>(1, g =>
+        {
+            var answer = Part<MiniGameTextOrderCompletionCheck>(g, p => p.CorrectTextsOrder = new[] { "A" });
+            Part<MiniGameGeneralTextSetUp>(g, p =>
+            {
+                p.Texts = "AAAAAAAAAB".Select(c => c.ToString()).ToArray();
+                p.textOrderCompletionChecks = new[] { answer };
+            });
+        });
+        EngineLoop.Frame();
+        Assert.Equal("B", game.Nodes[0].GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void Keypad_starts_empty_and_types_up_to_its_limit()
+    {
+        Text shown = null;
+        var game = Game<Image>(2, g =>
+        {
+            shown = Child("shown", g.transform).AddComponent<Text>();
+            shown.text = "old";
+            Part<MiniGameClearTextSetUp>(g, p => p.text = shown);
+            Part<MiniGameKeyInputClick>(g, p => { p.keys = new[] { "4", "7" }; p.text = shown; p.maxCount = 3; });
+        });
+        EngineLoop.Frame();
+        Assert.Equal("", shown.text);
+        foreach (var i in new[] { 1, 0, 1, 1 }) Click(game.Nodes[i]);
+        Assert.Equal("747", shown.text);
+    }
+
+    [Fact]
+    public void Delete_key_takes_off_the_last_character_and_passes_over_an_empty_text()
+    {
+        Text shown = null;
+        var del = Game<Image>(1, g =>
+        {
+            shown = Child("shown", g.transform).AddComponent<Text>();
+            shown.text = "12";
+            Part<MiniGameAlwaysTrueCheck>(g);
+            Part<MiniGameRemoveLastText>(g, p => p.text = shown);
+        });
+        Click(del.Nodes[0]);
+        Assert.Equal("1", shown.text);
+        Click(del.Nodes[0]);
+        Click(del.Nodes[0]);
+        shown.text = "9";
+        Click(del.Nodes[0]);
+        Assert.Equal("", shown.text);
+    }
+
+    [Fact]
+    public void Password_wheel_slides_down_showing_the_next_sprite_then_takes_it()
+    {
+        var s = new[] { Sp("p0"), Sp("p1"), Sp("p2") };
+        var game = Game<Image>(1, g => Part<MiniGameGeneralPasswordLockClick>(g, p =>
+        {
+            Set(p, "Sprites", s);
+            Set(p, "Duration", 300);
+            Set(p, "AutoGenerateMovement", true);
+            Set(p, "MoveDistance", 40f);
+        }));
+        var node = game.Nodes[0];
+        var img = node.GetComponent<Image>();
+        img.sprite = s[2];
+        Click(node, 0.15f);
+        Assert.True(node.transform.localPosition.y < 0);
+        Assert.Same(s[2], img.sprite);
+        Assert.Same(s[0], node.transform.Find("Next").GetComponent<Image>().sprite);
+        Settle(game);
+        Assert.Same(s[0], img.sprite);
+    }
+
+    [Fact]
+    public void Empty_date_check_passes_dates_outside_the_record()
+    {
+        Text[] t = null;
+        var game = Game<Text>(5, g => Part<EmptyDateCheck>(g, p => p.text = t = g.Nodes.Select(n => n.GetComponent<Text>()).ToArray()));
+        var check = game.GetComponent<EmptyDateCheck>();
+        bool Empty(string date)
+        {
+            for (int i = 0; i < 5; i++) t[i].text = date[i].ToString();
+            return check.Check(game);
+        }
+        Assert.True(Empty("20101"));
+        Assert.True(Empty("10401"));
+        Assert.True(Empty("10306"));
+        Assert.False(Empty("10305"));
+        Assert.True(Empty("01001"));
+        Assert.False(Empty("01101"));
+    }
+
+    [Fact]
+    public void Wrong_date_check_flags_impossible_months_and_days()
+    {
+        Text[] t = null;
+        var game = Game<Text>(5, g => Part<WrongDateCheck>(g, p => p.text = t = g.Nodes.Select(n => n.GetComponent<Text>()).ToArray()));
+        var check = game.GetComponent<WrongDateCheck>();
+        bool Wrong(string date)
+        {
+            for (int i = 0; i < 5; i++) t[i].text = date[i].ToString();
+            return check.Check(game);
+        }
+        Assert.False(Wrong("11231"));
+        Assert.True(Wrong("11301"));
+        Assert.True(Wrong("10001"));
+        Assert.True(Wrong("10532"));
+        Assert.True(Wrong("10431"));
+        Assert.True(Wrong("10230"));
+        Assert.True(Wrong("10229"));
+        Assert.False(Wrong("20229"));
+    }
+
+    [Fact]
+    public void Alpha_threshold_set_up_reaches_every_node()
+    {
+        var game = Game<Image>(2, g => Part<MiniGameAlphaHitTestMinimumThresholdSetUp>(g, p => p.alphaHitTestMinimumThreshold = 0.5f));
+        EngineLoop.Frame();
+        Assert.All(game.Nodes, n => Assert.Equal(0.5f, n.GetComponent<Image>().alphaHitTestMinimumThreshold));
+    }
+
+    [Fact]
+    public void Clear_click_order_set_up_forgets_the_clicks_when_the_game_opens_again()
+    {
+        var game = Game<Image>(2, g =>
+        {
+            g.RecordClickOrder = true;
+            Part<MiniGameClearClickOrderSetUp>(g, p => p.SetUpOnEnable = true);
+        });
+        EngineLoop.Frame();
+        Click(game.Nodes[0]);
+        Assert.Single(game.ClickOrder);
+        game.gameObject.SetActive(false);
+        game.gameObject.SetActive(true);
+        Assert.Empty(game.ClickOrder);
+    }
+}
