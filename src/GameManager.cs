@@ -177,9 +177,12 @@ public class GameManager : MonoBehaviour
         return parent != null ? parent.transform : null;
     }
 
+    /// <summary>
+    /// Through PanelManager, so a panel's return (PanelManager.lastPanel) closes it.
+    /// </summary>
     GameObject openPanel(string path, string parentPath)
     {
-        return Instantiate(Resources.Load<GameObject>(path), panelParent(parentPath));
+        return PanelManager.GetInstance().LoadOther(path, panelParent(parentPath));
     }
 
     public void showTalk(string talkId, readMessagePanel.talkOverCallback cb, string parentPath, bool isProofTalk)

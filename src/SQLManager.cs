@@ -57,6 +57,14 @@ public class SQLManager
         SetOtherInfo("GuiZi_" + cabinetIndex, open ? "1" : "0", level, scene);
     }
 
+    /// <summary>
+    /// 1 open, 0 closed, -1 never changed.
+    /// </summary>
+    public int GetGuiZiState(int cabinetIndex, int level, int scene)
+    {
+        return int.Parse(GetOtherInfo("GuiZi_" + cabinetIndex, "-1", level, scene));
+    }
+
     public void SaveOverGuiZi(int level, int scene, int index, int value)
     {
         SetOtherInfo("Over_" + index, value.ToString(), level, scene);

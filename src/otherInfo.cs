@@ -8,39 +8,51 @@ using LitJson;
 public class otherInfo
 {
     /// <summary>
-    /// ID, then country, to text; read once, on the first call.
+    /// Table, then ID, then country, to text; each table is read once, on its first call.
     /// </summary>
-    static Dictionary<string, Dictionary<string, string>> infos = new Dictionary<string, Dictionary<string, string>>();
+    static Dictionary<string, Dictionary<string, Dictionary<string, string>>> tables = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
+
+    public static string getInfo(int id)
+    {
+        return getInfo("Data/otherInfo", id);
+    }
 
     /// <summary>
     /// Returns an empty string when the ID or the country is not in the table.
     /// </summary>
-    public static string getInfo(int id)
+    public static string getInfo(string table, int id)
     {
-        if (infos.Count == 0)
+        Dictionary<string, Dictionary<string, string>> infos;
+        if (!tables.TryGetValue(table, out infos))
         {
-            read();
+            infos = read(table);
+            tables.Add(table, infos);
         }
-        string contury;
-        SystemLanguage lang = Application.systemLanguage;
-        if (lang == SystemLanguage.Chinese || lang == SystemLanguage.ChineseSimplified || lang == SystemLanguage.ChineseTraditional)
-            contury = "中国";
-        else if (lang == SystemLanguage.Japanese)
-            contury = "日本";
-        else
-            contury = "美国";
-
         Dictionary<string, string> texts;
-        if (!infos.TryGetValue(id.ToString(), out texts) || !texts.ContainsKey(contury))
+        if (!infos.TryGetValue(id.ToString(), out texts) || !texts.ContainsKey(country()))
         {
             return string.Empty;
         }
-        return texts[contury];
+        return texts[country()];
     }
 
-    static void read()
+    /// <summary>
+    /// The country column of the device language, as readTipData chooses it.
+    /// </summary>
+    public static string country()
     {
-        TextAsset txt = Resources.Load("Data/otherInfo") as TextAsset;
+        SystemLanguage lang = Application.systemLanguage;
+        if (lang == SystemLanguage.Chinese || lang == SystemLanguage.ChineseSimplified || lang == SystemLanguage.ChineseTraditional)
+            return "中国";
+        if (lang == SystemLanguage.Japanese)
+            return "日本";
+        return "美国";
+    }
+
+    static Dictionary<string, Dictionary<string, string>> read(string table)
+    {
+        var infos = new Dictionary<string, Dictionary<string, string>>();
+        TextAsset txt = Resources.Load(table) as TextAsset;
         JsonData jd = JsonMapper.ToObject(txt.text);
         for (int i = 0; i < jd.Count; i++)
         {
@@ -51,5 +63,6 @@ public class otherInfo
             }
             infos[id][jd[i]["国家"].ToString()] = jd[i]["info"].ToString();
         }
+        return infos;
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A scene panel of a level, named "scene"+n. root holds its hotspots ("btn_"+name) and cabinets;
-/// when the scene is built the hotspots take the show/hide rules saved for this scene and level.
+/// when the scene is built they take the show/hide rules saved for this scene and level.
 /// </summary>
 public class scenePanel_common : MonoBehaviour
 {
@@ -21,6 +21,19 @@ public class scenePanel_common : MonoBehaviour
                 if (rule != -1)
                 {
                     btn.gameObject.SetActive(rule == 1);
+                }
+            }
+        }
+        // The cabinets that steps opened or closed (baseGuizi.guiziPath, "openGuiziRoot/<index>").
+        Transform guizis = root.Find("openGuiziRoot");
+        if (guizis != null)
+        {
+            foreach (Transform guizi in guizis)
+            {
+                int state = SQLManager.GetInstance().GetGuiZiState(int.Parse(guizi.name), GameManager.cur_level, scene);
+                if (state != -1)
+                {
+                    guizi.gameObject.SetActive(state == 1);
                 }
             }
         }

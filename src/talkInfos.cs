@@ -22,15 +22,7 @@ public class talkInfos
         {
             read();
         }
-        string contury;
-        SystemLanguage lang = Application.systemLanguage;
-        if (lang == SystemLanguage.Chinese || lang == SystemLanguage.ChineseSimplified || lang == SystemLanguage.ChineseTraditional)
-            contury = "中国";
-        else if (lang == SystemLanguage.Japanese)
-            contury = "日本";
-        else
-            contury = "美国";
-
+        string contury = otherInfo.country();
         Dictionary<string, ArrayList> lines;
         if (!talks.TryGetValue(talkID.ToString(), out lines) || !lines.ContainsKey(contury))
         {

@@ -122,7 +122,7 @@ public class CloseUpStepTests : LevelTestBase
         Assert.StartsWith(otherInfo.getInfo(30), pass.Find("Text").GetComponent<Text>().text);
 
         Click(pass);
-        Assert.Equal(GameTIshi.getInfo(22), GameObject.Find("tipPanel(Clone)/info/Text").GetComponent<Text>().text);
+        Assert.Equal(GameTIshi.getInfo(22), GameObject.Find("tipPanel/info/Text").GetComponent<Text>().text);
 
         Store.SaveOverGuiZi(1, 1, 6, 1);
         Click(pass);

@@ -97,10 +97,10 @@ public class EffectsAndBehaviourTests : TestBase
         Assert.False(robot.transform.Find("heart").gameObject.activeSelf);
 
         Assert.True(EngineLoop.RunUntil(() => face.sprite == down, 3));
-        float left = 1000 - robot.transform.localPosition.x;
-        Assert.InRange(left, 0.01f, 230);
+        float stop = robot.transform.localPosition.x;
+        Assert.InRange(1000 - stop, 0.01f, 230);
         EngineLoop.RunFor(0.1f);
-        Assert.Equal(1000 - left, robot.transform.localPosition.x);
+        Assert.Equal(stop, robot.transform.localPosition.x);
         Assert.Equal(robot.transform.localPosition, sweeper.transform.localPosition);
     }
 

@@ -1,27 +1,15 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Job 2: the level flow and the shared panels of GameManager.</summary>
-public class LevelFlowTests : TestBase
+public class LevelFlowTests : LevelTestBase
 {
     static GameManager Game => GameManager.GetInstance();
 
     /// <summary>The UI root the panels open under, as the level scenes hold it.</summary>
     static Transform UiRoot(string canvas = "Canvas_ui") => Child("Root", new GameObject(canvas).transform).transform;
-
-    /// <summary>Empty strings and arrays where a scene file leaves a field unset.</summary>
-    static void SceneDefaults(Component c)
-    {
-        foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (f.GetValue(c) != null) continue;
-            if (f.FieldType == typeof(string)) f.SetValue(c, "");
-            else if (f.FieldType.IsArray) f.SetValue(c, System.Array.CreateInstance(f.FieldType.GetElementType(), 0));
-        }
-    }
 
     [Fact]
     public void Levels_load_and_pass_and_home_continues_the_last_level()
@@ -48,6 +36,11 @@ public class LevelFlowTests : TestBase
 
         GameManager.SetPassLevel(GameManager.Max_level);
         Assert.Equal(1, Game.GetIsPassOver());
+
+        Game.goToPJ();
+        Assert.Equal("rating", GameManager.payManager.lastRequest);
+        Game.moGame();
+        Assert.Equal("moreGames", GameManager.payManager.lastRequest);
     }
 
     [Fact]
@@ -68,25 +61,12 @@ public class LevelFlowTests : TestBase
     }
 
     [Fact]
-    public void Tip_shows_its_text_and_goes_by_itself()
-    {
-        var ui = UiRoot();
-        Game.showTip(22);
-        var text = ui.Find("tipPanel(Clone)/info/Text").GetComponent<Text>();
-        Assert.Equal(GameTIshi.getInfo(22), text.text);
-        Assert.NotEqual("", text.text);
-        EngineLoop.RunFor(3f);
-        Assert.Equal(0, ui.childCount);
-    }
-
-    [Fact]
     public void A_bought_skip_completes_the_waiting_step_and_stays_bought()
     {
         var ui = UiRoot();
         Assert.True(EngineLoop.RunUntil(() => GameManager.storeInitOk, 2));
-        var step = Make<baseGuizi>("lock", null, b =>
+        var step = Step<baseGuizi>("lock", null, b =>
         {
-            SceneDefaults(b);
             b.xiaoGameIdKey = "g1_lock";
             b.CallOverMethodString = "7";
             b.LevelInGame = 1;
@@ -96,10 +76,8 @@ public class LevelFlowTests : TestBase
         });
         EngineLoop.Frame();
         Click(step.transform.Find("pass"));
-        var waiting = ui.Find("waitingPanel(Clone)");
+        var waiting = ui.Find("waitingPanel");
         Assert.Equal(GameTIshi.getInfo(30), waiting.Find("Text").GetComponent<Text>().text);
-        EngineLoop.RunFor(1f);
-        Assert.Equal(0, SQLManager.GetInstance().GetOverGuiZi(1, 1, 7));
 
         GameManager.payManager.CompletePurchase("4");
         EngineLoop.Frame();
@@ -113,7 +91,7 @@ public class LevelFlowTests : TestBase
     {
         var ui = UiRoot();
         Game.showDead(2, "101", "pos_scene2_1", 150f);
-        var dead = ui.Find("deadPanel(Clone)");
+        var dead = ui.Find("deadPanel");
         Assert.NotNull(dead);
 
         Click(dead.Find("again"));

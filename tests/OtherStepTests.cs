@@ -43,7 +43,7 @@ public class OtherStepTests : LevelTestBase
     {
         Step<deadOP>("dead", null, g => { g.deadToLiveTalkId = 12; g.toscreen = 2; g.CallOverMethodString = "5"; });
         Assert.Equal(12, PlayerPrefs.GetInt("deadToLiveTalkId"));
-        Assert.NotNull(GameObject.Find("deadPanel(Clone)"));
+        Assert.NotNull(GameObject.Find("deadPanel"));
         Assert.True(Done(5));
 
         Step<deadOP>("locked", null, g => { g.isCheck = true; g.checkStringList = new[] { "9" }; g.CallOverMethodString = "6"; });

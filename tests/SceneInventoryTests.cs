@@ -133,6 +133,8 @@ public class SceneInventoryTests : LevelTestBase
         SQLManager.GetInstance().addDontCanOpenName("a", 1, 1);
         SQLManager.GetInstance().addCanOpenName("b", 1, 1);
         SQLManager.GetInstance().addDontCanOpenName("c", 1, 2);
+        SQLManager.GetInstance().ChangeGuiZiState(2, 1, 1, true);
+        SQLManager.GetInstance().ChangeGuiZiState(3, 1, 1, false);
         RestartStore();
 
         scenePanel_common scene = Make<scenePanel_common>("scene1", null, s =>
@@ -141,10 +143,17 @@ public class SceneInventoryTests : LevelTestBase
             Child("btn_a", s.root);
             Child("btn_b", s.root).SetActive(false);
             Child("btn_c", s.root);
+            Transform guizis = Child("openGuiziRoot", s.root).transform;
+            Child("2", guizis).SetActive(false);
+            Child("3", guizis);
+            Child("4", guizis);
         });
         Assert.False(scene.root.Find("btn_a").gameObject.activeSelf);
         Assert.True(scene.root.Find("btn_b").gameObject.activeSelf);
         Assert.True(scene.root.Find("btn_c").gameObject.activeSelf);
+        Assert.True(scene.root.Find("openGuiziRoot/2").gameObject.activeSelf);
+        Assert.False(scene.root.Find("openGuiziRoot/3").gameObject.activeSelf);
+        Assert.True(scene.root.Find("openGuiziRoot/4").gameObject.activeSelf);
     }
 
     [Fact]

@@ -27,6 +27,14 @@ public class TalkTests : TestBase
     }
 
     [Fact]
+    public void ReturnClosesTheTalkPanel()
+    {
+        readMessagePanel panel = OpenTalk("101", null);
+        Click(panel.transform.Find("return"));
+        Assert.True(panel == null);
+    }
+
+    [Fact]
     public void TalkPlaysLineByLineWithAvatarsThenCallsBackAndKeepsTheLinesSeen()
     {
         int over = 0;
