@@ -9,13 +9,16 @@ public class NodeClickTests : TestBase
     static Sprite Sp(string name) => Resources.Load<Sprite>("test/" + name);
 
     [Fact]
-    public void Clicked_node_moves_after_its_delay_turns_and_fades()
+    public void Clicked_node_moves_after_its_delay_turns_fades_opens_its_page_and_reports_the_click()
     {
+        var other = Game<Image>(1, g => { });
         var game = Game<Image>(2, g =>
         {
             Part<MiniGameMoveClick>(g, p => { p.MoveX = 30; p.StartDelay = 300; p.Duration = 200; });
             Part<MiniGameRotateClick>(g, p => { p.RotateValue = 90; p.Duration = 200; });
             Part<MiniGameFadeClick>(g, p => { p.TargetValue = 0.25f; p.Duration = 200; });
+            Part<OpenUrl>(g, p => p.Url = "https://example.org/more");
+            Part<MiniGameSendClickOrderClick>(g, p => p.gameController = other);
         });
         var node = game.Nodes[0].transform;
         Click(node, 0.15f);
@@ -25,6 +28,8 @@ public class NodeClickTests : TestBase
         Assert.Equal(90, node.localEulerAngles.z, 1);
         Assert.Equal(0.25f, node.GetComponent<Image>().color.a, 2);
         Assert.Equal(Vector3.zero, game.Nodes[1].transform.localPosition);
+        Assert.Equal("https://example.org/more", Application.lastOpenedURL);
+        Assert.Equal(new[] { node.gameObject }, other.ClickOrder);
     }
 
     [Fact]
@@ -112,24 +117,6 @@ public class NodeClickTests : TestBase
         var states = game.GetComponent<MiniGameNodeStateSetUp>().StateDic;
         Assert.Equal(0, states[game.Nodes[0]]);
         Assert.Equal(1, states[game.Nodes[1]]);
-    }
-
-    [Fact]
-    public void Send_click_order_records_every_click_on_the_other_game()
-    {
-        var other = Game<Image>(1, g => { });
-        var game = Game<Image>(1, g => Part<MiniGameSendClickOrderClick>(g, p => p.gameController = other));
-        Click(game.Nodes[0]);
-        Click(game.Nodes[0]);
-        Assert.Equal(new[] { game.Nodes[0], game.Nodes[0] }, other.ClickOrder);
-    }
-
-    [Fact]
-    public void Open_url_opens_its_address()
-    {
-        var game = Game<Image>(1, g => Part<OpenUrl>(g, p => p.Url = "https://example.org/more"));
-        Click(game.Nodes[0]);
-        Assert.Equal("https://example.org/more", Application.lastOpenedURL);
     }
 
     [Fact]

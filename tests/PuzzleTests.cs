@@ -17,7 +17,7 @@ public class PuzzleTests : TestBase
 
     GameObject Return() => ret = Img("return", null).gameObject;
 
-    /// <summary>Runs frames until the puzzle takes clicks again: it blocks its return button while it acts.</summary>
+    // Runs frames until the puzzle takes clicks again: it blocks its return button while it acts.
     void Wait()
     {
         EngineLoop.RunUntil(() => ret.GetComponent<Image>().raycastTarget, 3);
@@ -34,21 +34,16 @@ public class PuzzleTests : TestBase
 
     int opened;
 
-    /// <summary>The hidden object a solved puzzle clicks; here its click is counted.</summary>
+    // The hidden object a solved puzzle clicks; here its clicks are counted.
     GameObject Prize()
     {
         var go = new GameObject("click");
         go.SetActive(false);
-        go.AddComponent<Button>().onClick.AddListener(() => opened++);
+        OnClick(go, () => opened++);
         return go;
     }
 
-    static Button OnClick(GameObject go, UnityAction action)
-    {
-        var b = go.AddComponent<Button>();
-        b.onClick.AddListener(action);
-        return b;
-    }
+    static void OnClick(GameObject go, UnityAction action) => go.AddComponent<Button>().onClick.AddListener(action);
 
     // ---- 11. Pipes: a 4x4 grid; cells 1 and 2 hold line one's "h" tiles, cell 3 line two's "x".
 
@@ -56,7 +51,7 @@ public class PuzzleTests : TestBase
     GameObject[] cells;
     GameObject cabinet1, cabinet2;
 
-    /// <summary>Builds the pipe close-up; <paramref name="saved"/> is a saved layout, "." for an empty cell.</summary>
+    // The pipe close-up; saved is a saved layout, "." an empty cell.
     void Pipes(string saved = null)
     {
         if (saved != null)
@@ -179,7 +174,7 @@ public class PuzzleTests : TestBase
 
     void Shelf(params int[] answer)
     {
-        var ret = Return();
+        Return();
         shelf = Make<BookClickController>("shelf", null, s =>
         {
             s.AnswerClickOrder = answer;
@@ -253,7 +248,7 @@ public class PuzzleTests : TestBase
     void Bookcase(params int[] answer)
     {
         PutBookScirpt.IsActing = false;
-        var ret = Return();
+        Return();
         Make<PutBookController>("bookcase", null, c =>
         {
             c.GetItemName = "g3_s3_key";
@@ -338,7 +333,7 @@ public class PuzzleTests : TestBase
     void Knobs(params int[] correct)
     {
         KnobScript.IsActing = false;
-        var ret = Return();
+        Return();
         Make<KnobsController>("knobs", null, k =>
         {
             k.ClickBtn = Prize();
@@ -477,7 +472,7 @@ public class PuzzleTests : TestBase
 
     void Taps(params int[] order)
     {
-        var ret = Return();
+        Return();
         tapGame = Make<MiniGame2Controller>("taps", null, c =>
         {
             c.CorrectClickOrder = order;
@@ -492,7 +487,7 @@ public class PuzzleTests : TestBase
     {
         Taps(2, 0);
         Click(taps[2], 0.1f);
-        Play(taps[0]);
+        Click(taps[0], 1.2f);
         Assert.Equal(0, opened);
         Play(taps[0]);
         Assert.Equal(1, opened);

@@ -55,7 +55,7 @@ public class TextLockTests : TestBase
     }
 
     [Fact]
-    public void Keypad_starts_empty_and_types_up_to_its_limit()
+    public void Keypad_starts_empty_with_its_hit_threshold_and_types_up_to_its_limit()
     {
         Text shown = null;
         var game = Game<Image>(2, g =>
@@ -64,9 +64,11 @@ public class TextLockTests : TestBase
             shown.text = "old";
             Part<MiniGameClearTextSetUp>(g, p => p.text = shown);
             Part<MiniGameKeyInputClick>(g, p => { p.keys = new[] { "4", "7" }; p.text = shown; p.maxCount = 3; });
+            Part<MiniGameAlphaHitTestMinimumThresholdSetUp>(g, p => p.alphaHitTestMinimumThreshold = 0.5f);
         });
         EngineLoop.Frame();
         Assert.Equal("", shown.text);
+        Assert.All(game.Nodes, n => Assert.Equal(0.5f, n.GetComponent<Image>().alphaHitTestMinimumThreshold));
         foreach (var i in new[] { 1, 0, 1, 1 }) Click(game.Nodes[i]);
         Assert.Equal("747", shown.text);
     }
@@ -114,51 +116,34 @@ public class TextLockTests : TestBase
     }
 
     [Fact]
-    public void Empty_date_check_passes_dates_outside_the_record()
+    public void Date_checks_tell_dates_outside_the_record_and_impossible_dates()
     {
         Text[] t = null;
-        var game = Game<Text>(5, g => Part<EmptyDateCheck>(g, p => p.text = t = g.Nodes.Select(n => n.GetComponent<Text>()).ToArray()));
-        var check = game.GetComponent<EmptyDateCheck>();
-        bool Empty(string date)
+        var game = Game<Text>(5, g =>
+        {
+            t = g.Nodes.Select(n => n.GetComponent<Text>()).ToArray();
+            Part<EmptyDateCheck>(g, p => p.text = t);
+            Part<WrongDateCheck>(g, p => p.text = t);
+        });
+        bool Is<C>(string date) where C : MiniGameCompletionCheck
         {
             for (int i = 0; i < 5; i++) t[i].text = date[i].ToString();
-            return check.Check(game);
+            return game.GetComponent<C>().Check(game);
         }
-        Assert.True(Empty("20101"));
-        Assert.True(Empty("10401"));
-        Assert.True(Empty("10306"));
-        Assert.False(Empty("10305"));
-        Assert.True(Empty("01001"));
-        Assert.False(Empty("01101"));
-    }
-
-    [Fact]
-    public void Wrong_date_check_flags_impossible_months_and_days()
-    {
-        Text[] t = null;
-        var game = Game<Text>(5, g => Part<WrongDateCheck>(g, p => p.text = t = g.Nodes.Select(n => n.GetComponent<Text>()).ToArray()));
-        var check = game.GetComponent<WrongDateCheck>();
-        bool Wrong(string date)
-        {
-            for (int i = 0; i < 5; i++) t[i].text = date[i].ToString();
-            return check.Check(game);
-        }
-        Assert.False(Wrong("11231"));
-        Assert.True(Wrong("11301"));
-        Assert.True(Wrong("10001"));
-        Assert.True(Wrong("10532"));
-        Assert.True(Wrong("10431"));
-        Assert.True(Wrong("10230"));
-        Assert.True(Wrong("10229"));
-        Assert.False(Wrong("20229"));
-    }
-
-    [Fact]
-    public void Alpha_threshold_set_up_reaches_every_node()
-    {
-        var game = Game<Image>(2, g => Part<MiniGameAlphaHitTestMinimumThresholdSetUp>(g, p => p.alphaHitTestMinimumThreshold = 0.5f));
-        EngineLoop.Frame();
-        Assert.All(game.Nodes, n => Assert.Equal(0.5f, n.GetComponent<Image>().alphaHitTestMinimumThreshold));
+        Assert.True(Is<EmptyDateCheck>("20101"));
+        Assert.True(Is<EmptyDateCheck>("10401"));
+        Assert.True(Is<EmptyDateCheck>("10306"));
+        Assert.False(Is<EmptyDateCheck>("10305"));
+        Assert.True(Is<EmptyDateCheck>("01001"));
+        Assert.False(Is<EmptyDateCheck>("01101"));
+        Assert.False(Is<WrongDateCheck>("11231"));
+        Assert.True(Is<WrongDateCheck>("11301"));
+        Assert.True(Is<WrongDateCheck>("10001"));
+        Assert.True(Is<WrongDateCheck>("10532"));
+        Assert.True(Is<WrongDateCheck>("10431"));
+        Assert.True(Is<WrongDateCheck>("10230"));
+        Assert.True(Is<WrongDateCheck>("10229"));
+        Assert.False(Is<WrongDateCheck>("20229"));
     }
 
     [Fact]
