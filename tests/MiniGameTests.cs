@@ -36,7 +36,7 @@ public class MiniGameTests : TestBase
             Part<MiniGameSetSpritesClick>(g, p => { Set(p, "sprites", new[] { b }); Set(p, "Gos", new[] { g.Nodes[0] }); });
             Part<MiniGameNodeSpriteSQLOperation>(g, p => { Set(p, "sprites", new[] { a, b }); p.Key = "lamp"; p.LevelInGame = 1; p.SceneInLevel = 2; });
             Part<MiniGameSpriteOrderCompletionCheck>(g, p => p.CorrectSpritesOrder = new[] { b, a });
-            Part<MiniGameCompleteSetActivation>(g, p => { p.ActiveGO = new[] { done }; p.InactiveGO = new GameObject[0]; });
+            Part<MiniGameCompleteSetActivation>(g, p => { p.ActiveGO = new[] { done }; });
         });
 
         var game = Build();
@@ -62,8 +62,8 @@ public class MiniGameTests : TestBase
             Part<MiniGameSwapClick>(g);
             Part<MiniGameNormalSwapBehavior>(g);
             var check = Part<MiniGameSpriteOrderCompletionCheck>(g, p => p.CorrectSpritesOrder = order);
-            Part<MiniGameSpritesOrderSetUp>(g, p => { p.completionCheck = check; p.sprites = new Sprite[0]; });
-            Part<MiniGameCompleteSetActivation>(g, p => { p.ActiveGO = new[] { done }; p.InactiveGO = new GameObject[0]; });
+            Part<MiniGameSpritesOrderSetUp>(g, p => { p.completionCheck = check; });
+            Part<MiniGameCompleteSetActivation>(g, p => { p.ActiveGO = new[] { done }; });
         });
         EngineLoop.Frame();
         Assert.Equal(order.OrderBy(s => s.name), Shown(game).OrderBy(s => s.name));
@@ -111,7 +111,7 @@ public class MiniGameTests : TestBase
             Part<MiniGameSwitchAcitivationClick>(g);
             Part<MiniGameActivationCompletionCheck>(g, p => p.Activations = new[] { true, false, true });
             Part<CheckLevelClear>(g, p => p.level = 1);
-            Part<MiniGameCompleteSetActivation>(g, p => { p.ActiveGO = new[] { done }; p.InactiveGO = new GameObject[0]; });
+            Part<MiniGameCompleteSetActivation>(g, p => { p.ActiveGO = new[] { done }; });
         });
         EngineLoop.Frame();
         Click(game.Nodes[0]);
@@ -177,7 +177,7 @@ public class MiniGameTests : TestBase
     }
 
     static void Shows(MiniGameController g, GameObject flag) =>
-        Part<MiniGameCompleteSetActivation>(g, p => { p.ActiveGO = new[] { flag }; p.InactiveGO = new GameObject[0]; });
+        Part<MiniGameCompleteSetActivation>(g, p => { p.ActiveGO = new[] { flag }; });
 
     [Fact]
     public void Needing_all_checks_waits_for_every_one_and_needing_any_takes_the_first()
@@ -262,9 +262,6 @@ public class MiniGameTests : TestBase
         var first = root.AddComponent<CountingSetUp>();
         first.SetUpOnEnable = true;
         var game = root.AddComponent<MiniGameController>();
-        game.Nodes = new GameObject[0];
-        game.clickGroup = new MiniGameController.ClickGroup[0];
-        Set(game, "ParentControllers", new MiniGameController[0]);
         Set(game, "ReturnButton", Child("return", root.transform));
         var every = Child("every", root.transform).AddComponent<Text>();
         var once = Child("once", root.transform).AddComponent<Text>();

@@ -63,7 +63,6 @@ public class PuzzleTests : TestBase
             go.SetActive(false);
             var step = go.AddComponent<baseGuizi>();
             step.saveOpenInfoKey = key;
-            step.关闭后页会关闭的物体列表 = new GameObject[0];
             return go;
         }
         pipe = Make<PipeGameController>("pipes", null, p =>

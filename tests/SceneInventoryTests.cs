@@ -11,19 +11,9 @@ using Xunit;
 /// </summary>
 public abstract class LevelTestBase : TestBase
 {
-    /// <summary>What Unity's serializer gives a component of a scene: "" for strings, empty arrays.</summary>
-    protected static void Defaults(Component c)
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (f.FieldType == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
-            else if (f.FieldType.IsArray && f.GetValue(c) == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-        }
-    }
-
     /// <summary>A close-up step with an Image, filled as the inspector would.</summary>
     protected static T Step<T>(string name, Transform parent, Action<T> fill = null) where T : baseGuizi =>
-        Make<T>(name, parent, g => { Defaults(g); g.gameObject.AddComponent<Image>(); fill?.Invoke(g); });
+        Make<T>(name, parent, g => { g.gameObject.AddComponent<Image>(); fill?.Invoke(g); });
 
     protected static gameSceneManager Level() => Make<gameSceneManager>("gameSceneManager");
 
@@ -222,7 +212,7 @@ public class SceneInventoryTests : LevelTestBase
         level.getItem(null, "key", 1);
         level.getItem(null, "letter", 1);
         // The action of a mini-game, on its controller's object.
-        ClickItem click = Make<ClickItem>("game", null, c => Defaults(c.gameObject.AddComponent<MiniGameController>()));
+        ClickItem click = Make<ClickItem>("game", null, c => c.gameObject.AddComponent<MiniGameController>());
 
         await click.OnComplete();
         Assert.Same(Slot("letter").gameObject, level.GetSelectOBJ());

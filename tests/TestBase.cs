@@ -98,8 +98,6 @@ public abstract class TestBase : IDisposable
         var c = root.AddComponent<MiniGameController>();
         c.Nodes = Enumerable.Range(0, nodes).Select(i => Child("node" + i, root.transform)).ToArray();
         foreach (var n in c.Nodes) n.AddComponent<G>();
-        c.clickGroup = new MiniGameController.ClickGroup[0];
-        Set(c, "ParentControllers", new MiniGameController[0]);
         Set(c, "ReturnButton", ret);
         parts(c);
         root.SetActive(true);

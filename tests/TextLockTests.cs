@@ -23,7 +23,7 @@ public class TextLockTests : TestBase
             });
             Part<MiniGameGeneralTextClick>(g, p => Set(p, "setUp", setUp));
             Part<MiniGameTextOrderCompletionCheck>(g, p => p.CorrectTextsOrder = new[] { "B", "A" });
-            Part<MiniGameCompleteSetActivation>(g, p => { p.ActiveGO = new[] { prize }; p.InactiveGO = new GameObject[0]; });
+            Part<MiniGameCompleteSetActivation>(g, p => { p.ActiveGO = new[] { prize }; });
         });
         EngineLoop.Frame();
         var text = game.Nodes.Select(n => n.GetComponent<Text>()).ToArray();
