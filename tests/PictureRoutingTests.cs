@@ -145,9 +145,9 @@ public class PictureRoutingTests : LevelTestBase
         }
     }
 
-    // The routing lock: three tiles each showing one of its turn pieces ("3", "6") and wired as
-    // buttons, three figures each on its own start point, three goals ("11", "22", "33") each
-    // with a light.
+    // The routing lock: figure i walks right from (0, -2i) into tile i at (1, -2i); a tile shows one
+    // of its turn pieces ("3" turns a figure down into goal i below it, "6" stops it) and is wired
+    // as a button. The goals ("11", "22", "33") each have a light.
     static MieBaJiGuan Lock(params int[] pieces)
     {
         var l = Step<MieBaJiGuan>("jiguan", null, c =>
@@ -163,14 +163,17 @@ public class PictureRoutingTests : LevelTestBase
             {
                 int n = i;
                 c.btns[i] = Child("tile" + i, c.transform).transform;
-                c.btns[i].localPosition = new Vector3(100 * (i + 1), 0, 0);
-                foreach (var piece in new[] { "3", "6" }) Child(piece, c.btns[i]).AddComponent<Collider2D>();
+                c.btns[i].localPosition = new Vector3(1, -2 * i, 0);
+                foreach (var piece in new[] { "3", "6" }) Child(piece, c.btns[i]).AddComponent<Collider2D>().isTrigger = true;
                 c.btns[i].gameObject.AddComponent<Button>().onClick.AddListener(() => c.BntClick(n));
-                men[i] = Child("man" + (i + 1), Child("start" + (i + 1), c.transform).transform);
+                var start = Child("start" + (i + 1), c.transform).transform;
+                start.localPosition = new Vector3(0, -2 * i, 0);
+                men[i] = Child("man" + (i + 1), start);
                 men[i].AddComponent<Rigidbody2D>();
                 men[i].AddComponent<MieBa>();
                 var goal = Child("" + 11 * (i + 1), c.transform);
-                goal.AddComponent<Collider2D>();
+                goal.transform.localPosition = new Vector3(1, -2 * i - 1, 0);
+                goal.AddComponent<Collider2D>().isTrigger = true;
                 lights[i] = Child("light", goal.transform);
                 trails[i] = new GameObject("trail");
                 trails[i].AddComponent<TrailRenderer>();
@@ -183,30 +186,24 @@ public class PictureRoutingTests : LevelTestBase
         return l;
     }
 
-    // The physics engine is not rebuilt: the host tells a figure what it ran into.
+    // A figure told by hand what it ran into, to try the rules of each piece.
     static void Meet(GameObject man, Transform thing) => man.SendMessage("OnTriggerEnter2D", thing.GetComponent<Collider2D>());
     static void Meet(GameObject man, MieBaJiGuan l, string thing) => Meet(man, l.transform.Find(thing));
     static Vector2 Speed(GameObject man) => man.GetComponent<MieBa>().speed;
 
-    [Fact]
-    public void Figures_led_by_the_tiles_to_their_own_goals_open_the_lock()
+    [Theory]
+    [InlineData(1, true)]
+    [InlineData(2, false)]
+    public void Figures_walk_into_the_tiles_and_all_reaching_their_own_goals_open_the_lock(int piece, bool right)
     {
-        var l = Lock(1, 1, 1);
-        Assert.Equal(Vector2.right, Speed(l.man1));
-        Meet(l.man1, l.btns[0].Find("3"));
-        Assert.Equal(Vector2.down, Speed(l.man1));
-        Assert.Equal(l.btns[0].position, l.man1.transform.position);
-
-        Meet(l.man1, l, "11");
-        Meet(l.man2, l, "22");
-        Meet(l.man3, l, "33");
-        Assert.Equal(Vector2.zero, Speed(l.man1));
-        Assert.True(l.d1.activeSelf && l.d2.activeSelf && l.d3.activeSelf);
+        var l = Lock(piece, piece, piece);
+        EngineLoop.RunFor(1.2f);
+        Assert.Equal(new[] { right, right, right }, new[] { l.d1, l.d2, l.d3 }.Select(d => d.activeSelf));
         Assert.False(Solved());
 
         // The first trail flickers for 0.6 s before the lock opens.
         EngineLoop.RunFor(0.8f);
-        Assert.True(Solved());
+        Assert.Equal(right, Solved());
     }
 
     [Fact]

@@ -129,3 +129,15 @@ public abstract class TestBase : IDisposable
         try { Directory.Delete(DataPath, true); } catch (IOException) { }
     }
 }
+
+/// <summary>Makes its first frame a slow one (150 ms), as on a loaded machine.</summary>
+public class SlowFrame : MonoBehaviour
+{
+    bool done;
+
+    void Update()
+    {
+        if (!done) System.Threading.Thread.Sleep(150);
+        done = true;
+    }
+}

@@ -107,12 +107,15 @@ public class TextLockTests : TestBase
         var node = game.Nodes[0];
         var img = node.GetComponent<Image>();
         img.sprite = s[2];
-        Click(node, 0.15f);
+        Click(node, 0.2f);
         Assert.True(node.transform.localPosition.y < 0);
         Assert.Same(s[2], img.sprite);
         Assert.Same(s[0], node.transform.Find("Next").GetComponent<Image>().sprite);
+        // The slide's 300 ms end in a slow frame: the return move still starts from the bottom.
+        Part<SlowFrame>(game);
         Settle(game);
         Assert.Same(s[0], img.sprite);
+        Assert.Equal(0, node.transform.localPosition.y, 1);
     }
 
     [Fact]

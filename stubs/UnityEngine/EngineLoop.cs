@@ -19,6 +19,8 @@ namespace UnityEngine
         internal static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         static LoopContext context = new LoopContext();
         static float fixedTime;
+        static readonly Stopwatch clock = Stopwatch.StartNew();
+        static double lastFrame;
 
         // Raised once per frame after Updates, Invokes and coroutines, with the frame's scaled delta time.
         internal static event Action<float> Tick;
@@ -28,13 +30,16 @@ namespace UnityEngine
         public static void Frame(float dt = 1f / 60)
         {
             Enter();
+            lastFrame = clock.Elapsed.TotalSeconds;
             Time.frameCount++;
             Time.unscaledDeltaTime = dt;
             Time.unscaledTime += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
 
-            context.RunQueued();
+            // Continuations posted before the frame began run after its Updates, coroutines and
+            // tweens, as Unity runs its delayed tasks, so an awaited delay sees the tweens of its time.
+            int queued = context.Count;
             RunStarts();
             for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime; fixedTime -= Time.fixedDeltaTime)
             {
@@ -61,6 +66,7 @@ namespace UnityEngine
                 try { tick(Time.deltaTime); }
                 catch (Exception e) { Report(e); }
             }
+            context.RunQueued(queued);
             foreach (var due in destroyQueue.Where(d => d.at <= Time.time).ToArray())
             {
                 destroyQueue.Remove(due);
@@ -92,33 +98,32 @@ namespace UnityEngine
 
         static bool Running(Component c) => !c.destroyed && c.go.live && (!(c is Behaviour b) || b._enabled);
 
-        // Game time never runs ahead of the wall clock, so Task.Delay continuations agree with it.
+        // As in Unity, a frame run by RunFor/RunUntil advances game time by the real time since the
+        // frame before, kept between a 60th and a third of a second, so tweens, Invoke, coroutines and
+        // the scripts' Task.Delay agree however slowly the machine runs.
         public static void RunFor(float seconds)
         {
-            int frames = Math.Max(1, (int)Math.Ceiling(seconds * 60 - 0.001));
-            var clock = Stopwatch.StartNew();
-            for (int i = 1; i <= frames; i++)
-            {
-                Pace(clock, i);
-                Frame();
-            }
+            Resume();
+            for (float run = 0; run < seconds - 0.001f; ) run += PacedFrame();
         }
 
         public static bool RunUntil(Func<bool> condition, float seconds)
         {
-            var clock = Stopwatch.StartNew();
-            for (int i = 1; i <= Math.Ceiling(seconds * 60) && !condition(); i++)
-            {
-                Pace(clock, i);
-                Frame();
-            }
+            Resume();
+            for (float run = 0; run < seconds && !condition(); ) run += PacedFrame();
             return condition();
         }
 
-        static void Pace(Stopwatch clock, int frame)
+        // The time a host spends between runs is not game time, as when the editor is paused.
+        static void Resume() => lastFrame = Math.Max(lastFrame, clock.Elapsed.TotalSeconds - 1.0 / 60);
+
+        static float PacedFrame()
         {
-            double ahead = frame / 60.0 - clock.Elapsed.TotalSeconds;
-            if (ahead > 0) Thread.Sleep(TimeSpan.FromSeconds(ahead));
+            double wait = lastFrame + 1.0 / 60 - clock.Elapsed.TotalSeconds;
+            if (wait > 0) Thread.Sleep(TimeSpan.FromSeconds(wait));
+            float dt = (float)Math.Clamp(clock.Elapsed.TotalSeconds - lastFrame, 1.0 / 60, 1.0 / 3);
+            Frame(dt);
+            return dt;
         }
 
         public static void Reset()
@@ -248,7 +253,7 @@ namespace UnityEngine
 
         internal static void Report(Exception e) => Console.Error.WriteLine(e);
 
-        // Continuations posted from any thread run on the loop's thread at the start of the next frame.
+        // Continuations posted from any thread run on the loop's thread in the next frame.
         sealed class LoopContext : SynchronizationContext
         {
             readonly ConcurrentQueue<(SendOrPostCallback, object)> queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
@@ -257,9 +262,11 @@ namespace UnityEngine
             public override void Send(SendOrPostCallback d, object state) => d(state);
             public override SynchronizationContext CreateCopy() => this;
 
-            public void RunQueued()
+            public int Count => queue.Count;
+
+            public void RunQueued(int n)
             {
-                for (int n = queue.Count; n > 0 && queue.TryDequeue(out var item); n--)
+                for (; n > 0 && queue.TryDequeue(out var item); n--)
                 {
                     try { item.Item1(item.Item2); }
                     catch (Exception e) { Report(e); }
