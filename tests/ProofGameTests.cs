@@ -26,6 +26,10 @@ public class ProofGameTests : LevelTestBase
 
     static string TextOf(Transform t, string path) => t.Find(path).GetComponent<Text>().text;
 
+    /// <summary>Which of the six slots show their part ("image" or "Focus"): '*' seen, '.' transparent.</summary>
+    static string Lit(Transform p, string part) =>
+        string.Concat(Enumerable.Range(1, 6).Select(i => p.Find($"items/{i}/{part}").GetComponent<Image>().color.a > 0 ? '*' : '.'));
+
     static string Saved(string key) => SQLManager.GetInstance().GetOtherInfo(key);
 
     /// <summary>Plays the talk on screen to its end.</summary>
@@ -50,6 +54,10 @@ public class ProofGameTests : LevelTestBase
         Transform p = proof.transform;
         Assert.Equal("unused,unused,unused", Chances(proof, 3));
         Assert.Equal("照片", TextOf(p, "focus/Text"));
+        Assert.Equal("**....", Lit(p, "image"));
+        Click(p.Find("items/2"));
+        Click(p.Find("items/1"));
+        Assert.Equal("*.....", Lit(p, "Focus"));
 
         Click(p.Find("items/2"));
         Assert.Equal("钥匙", TextOf(p, "focus/Text"));
@@ -113,12 +121,15 @@ public class ProofGameTests : LevelTestBase
         Assert.Equal("0", Saved("ProofChance1"));
 
         ResetChanceByCode code = p.Find("noChance").GetComponent<ResetChanceByCode>();
+        code.input.text = "nocode";
+        Click(p.Find("noChance/confirm"));
+        Assert.Equal("无效的兑换码", ((Text)code.input.placeholder).text);
         code.input.text = "hd02lyj8";
-        code.CheckCode();
+        Click(p.Find("noChance/confirm"));
         Assert.Equal("3", Saved("ProofChance1"));
         Assert.Equal("unused,unused,unused", Chances(proof, 3));
         code.input.text = "HD02LYJ8";
-        code.CheckCode();
+        Click(p.Find("noChance/confirm"));
         Assert.Equal("此兑换码已被使用", ((Text)code.input.placeholder).text);
         Assert.Equal("3", Saved("ProofChance1"));
     }

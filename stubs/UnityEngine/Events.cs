@@ -11,9 +11,21 @@ namespace UnityEngine.Events
         public abstract void RemoveAllListeners();
     }
 
+    // A call set in a scene or view file, kept as Unity serializes it: the target component and the
+    // name of its method, found when the event is invoked.
+    [System.Serializable]
+    class PersistentCall
+    {
+        public Object target;
+        public string method;
+    }
+
     public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
+        [SerializeField] List<PersistentCall> persistentCalls = new List<PersistentCall>();
+
+        internal void AddPersistentCall(Object target, string method) => persistentCalls.Add(new PersistentCall { target = target, method = method });
 
         public void AddListener(UnityAction call) => calls.Add(call);
         public void RemoveListener(UnityAction call) => calls.Remove(call);
@@ -22,6 +34,7 @@ namespace UnityEngine.Events
         // Listeners added or removed while it runs take effect from the next Invoke.
         public void Invoke()
         {
+            foreach (PersistentCall p in persistentCalls) p.target.GetType().GetMethod(p.method).Invoke(p.target, null);
             foreach (UnityAction call in calls.ToArray()) call();
         }
     }

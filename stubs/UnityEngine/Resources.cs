@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.Json;
+using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -62,7 +63,8 @@ namespace UnityEngine
 
     // A view file: {"name", "active", "components": [{"type", "fields": {...}}], "children": [...]}.
     // "#a/b" in a field is the object at that path from the view's root ("#" the root itself; a path may
-    // also start with the root's own name).
+    // also start with the root's own name). A UnityEvent field such as a Button's onClick takes
+    // {"target": "#a/b", "method": "Name"}, a call to the component there that has that method.
     static class View
     {
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
@@ -157,6 +159,13 @@ namespace UnityEngine
                     return value;
                 default:
                     object obj = Activator.CreateInstance(t, true);
+                    if (obj is UnityEvent e)
+                    {
+                        string method = v.GetProperty("method").GetString();
+                        var go = (GameObject)Ref(v.GetProperty("target").GetString().Substring(1), typeof(GameObject), root);
+                        e.AddPersistentCall(go.GetComponents<Component>().First(c => c.GetType().GetMethod(method) != null), method);
+                        return e;
+                    }
                     Fill(obj, v, root);
                     return obj;
             }
