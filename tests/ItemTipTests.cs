@@ -83,23 +83,22 @@ public class ItemTipTests : LevelTestBase
         Assert.Null(seleInfos.getTalkList(7));
     }
 
-    static common_show_zhi Inspect() => Started<common_show_zhi>("common_show_zhi", z =>
+    /// <summary>Opens an item panel by name through enterTX, as the inventory bar's button does.</summary>
+    static T Open<T>(string panel) where T : Component
     {
-        z.Name = Child("name", z.transform).AddComponent<Text>();
-        z.Description = Child("description", z.transform).AddComponent<Text>();
-        z.btn_return = WithImage("return", z.transform).transform;
-        z.Panel = WithImage("Panel", z.transform).transform;
-        z.Panel.gameObject.AddComponent<CanvasGroup>();
-        z.Panel.gameObject.AddComponent<DG.Tweening.DOTweenAnimation>();
-        z.MainImage = WithImage("image", z.Panel).transform;
-        z.MainImage.gameObject.AddComponent<Animator>();
-        z.Error = WithImage("Error", z.Panel).transform;
-        Child("Text", z.Error).AddComponent<Text>();
-        z.Error.gameObject.SetActive(false);
-        foreach (string n in new[] { "CombineItem", "GetDisjoinItem", "CombineItem1", "CombineItem2", "CombineEffect", "NewItemGet" })
-            typeof(common_show_zhi).GetField(n).SetValue(z, WithImage(n, z.Panel).transform);
-        z.NewItem = WithImage("NewItem", z.GetDisjoinItem).transform;
-    });
+        Make<enterTX>("show", null, t => t.str = panel);
+        EngineLoop.RunFor(0.05f);
+        return UnityEngine.Object.FindObjectsOfType<T>().Single();
+    }
+
+    /// <summary>Clicks the panel's return once it shows; the panel goes off the stack.</summary>
+    static void Return(Component panel)
+    {
+        Transform back = panel.transform.Find("return");
+        Assert.True(EngineLoop.RunUntil(() => back.gameObject.activeSelf, 2));
+        Click(back, 0.5f);
+        Assert.True(panel == null);
+    }
 
     static void Select(string item)
     {
@@ -113,7 +112,7 @@ public class ItemTipTests : LevelTestBase
         Level();
         Inventory();
         Select("reef10-1");
-        common_show_zhi zhi = Inspect();
+        common_show_zhi zhi = Open<common_show_zhi>("common_show_zhi");
         Assert.Equal("小丑鱼", zhi.Name.text);
         Assert.Equal("一条橙白相间的小鱼。", zhi.Description.text);
         Assert.Equal("reef10-1", zhi.MainImage.GetComponent<Image>().sprite.name);
@@ -131,6 +130,11 @@ public class ItemTipTests : LevelTestBase
         zhi.Click(zhi.Panel.gameObject);
         Assert.True(zhi.Error.gameObject.activeSelf);
         Assert.True(EngineLoop.RunUntil(() => !zhi.Error.gameObject.activeSelf, 2));
+        Return(zhi);
+        Select("g1_钥匙");
+        zhi = Open<common_show_zhi>("common_show_zhi");
+        Assert.Equal("钥匙", zhi.Name.text);
+        Assert.Equal("g1_钥匙", zhi.MainImage.GetComponent<Image>().sprite.name);
 
         Started<readItemData>("readItemData");
         Assert.Equal("钥匙", readItemData.getInfo("g1_钥匙"));
@@ -146,19 +150,14 @@ public class ItemTipTests : LevelTestBase
         Level();
         Inventory();
         Select("g10_离开信");
-        common_show_zhi zhi = Inspect();
+        common_show_zhi zhi = Open<common_show_zhi>("common_show_zhi");
         zhi.Click(WithImage("1", zhi.Panel));
         Assert.Contains("g10_车票", uiManager.instance.itemListName.Cast<string>());
         Assert.False(zhi.gameObject.activeSelf);
 
         Select("g10_LookItem_地图");
-        common_show_look look = Started<common_show_look>("common_show_look", l =>
-        {
-            l.gameObject.AddComponent<Image>();
-            WithImage("return", l.transform);
-            WithImage("image", l.transform);
-        });
+        common_show_look look = Open<common_show_look>("common_show_look");
         Assert.Equal("g10_LookItem_地图", look.transform.Find("image").GetComponent<Image>().sprite.name);
-        Assert.True(EngineLoop.RunUntil(() => look.transform.Find("return").gameObject.activeSelf, 2));
+        Return(look);
     }
 }
