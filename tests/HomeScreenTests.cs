@@ -63,20 +63,26 @@ public class HomeScreenTests : LevelTestBase
         Assert.NotNull(UiRoot().Find("isPassGame"));
         EngineLoop.RunFor(2.1f);
         Assert.NotEqual("level1", SceneManager.GetActiveScene().name);
+        Click(UiRoot().Find("isPassGame/return"));
+        Assert.Null(UiRoot().Find("isPassGame"));
     }
 
     [Fact]
     public void MenuButtonsOpenTheirPanels()
     {
         OfficePanel office = Office();
-        Click(office.redata_btn);
+        // These have no script of their own: their "return" takes them back.
+        foreach ((Transform button, string panel) in new[] { (office.redata_btn, "reData"), (office.infoBtn, "aboutPanel"), (office.voiedBtn, "voicePanel") })
+        {
+            Click(button);
+            Click(UiRoot().Find(panel + "/return"));
+            Assert.Null(UiRoot().Find(panel));
+        }
         Click(office.chengjiu_btn);
-        Click(office.infoBtn);
-        Click(office.voiedBtn);
         Click(office.chenliepingBtn);
         Click(office.moGameBtn);
         Assert.Equal("moreGames", GameManager.payManager.lastRequest);
-        foreach (string panel in new[] { "reData", "ChengJiuShowPanel", "aboutPanel", "voicePanel", "chenLiePingPanel" })
+        foreach (string panel in new[] { "ChengJiuShowPanel", "chenLiePingPanel" })
             Assert.NotNull(UiRoot().Find(panel));
     }
 
