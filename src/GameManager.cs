@@ -225,8 +225,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The death screen. "again" takes the player back: to screen toscreen, with posName (a saved
-    /// map position) set to pos, then plays talkId.
+    /// The death screen. "again" takes the player back: shows screen toscreen, with posName (its
+    /// saved map position) set to pos and its map moved there, then plays talkId.
     /// </summary>
     public void showDead(int toscreen, string talkId, string posName, float pos)
     {
@@ -236,9 +236,11 @@ public class GameManager : MonoBehaviour
             Destroy(panel);
             cur_scene = toscreen;
             PlayerPrefs.SetInt("curScene_" + cur_level, toscreen);
+            gameSceneManager.instance.showPanel("scene" + toscreen, true, false);
             if (!string.IsNullOrEmpty(posName))
             {
                 PlayerPrefs.SetFloat(posName, pos);
+                gameSceneManager.instance.FindGlobalOBJ("scene" + toscreen).GetComponent<MoveMap>().setPos(pos);
             }
             if (!string.IsNullOrEmpty(talkId))
             {

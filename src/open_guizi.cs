@@ -1,4 +1,6 @@
+using DG.Tweening;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// A cabinet in a scene: a click on its "click" child opens its close-up.
@@ -16,5 +18,8 @@ public class open_guizi : MonoBehaviour
     {
         audioManager.GetInstance().PlaySoundEffect("music/guizi");
         guizi.SetActive(true);
+        // A close-up closed by its return is left at scale 0 and faded out: open it as a step opens one.
+        guizi.transform.DOScale(1f, 0f);
+        guizi.GetComponent<Image>().DOFade(0.6f, 0.2f);
     }
 }

@@ -85,20 +85,4 @@ public class LevelFlowTests : LevelTestBase
         Assert.Equal(1, PlayerPrefs.GetInt("xiaoGamePass" + "g1_lock"));
         Assert.Equal(0, ui.childCount);
     }
-
-    [Fact]
-    public void Death_screen_sends_the_player_back_and_plays_the_revival_talk()
-    {
-        var ui = UiRoot();
-        Game.showDead(2, "101", "pos_scene2_1", 150f);
-        var dead = ui.Find("deadPanel");
-        Assert.NotNull(dead);
-
-        Click(dead.Find("again"));
-        Assert.True(dead == null);
-        Assert.Equal(2, GameManager.cur_scene);
-        Assert.Equal(2, PlayerPrefs.GetInt("curScene_1"));
-        Assert.Equal(150f, PlayerPrefs.GetFloat("pos_scene2_1"));
-        Assert.NotNull(ui.GetComponentInChildren<readMessagePanel>());
-    }
 }

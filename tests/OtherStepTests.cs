@@ -39,12 +39,23 @@ public class OtherStepTests : LevelTestBase
     }
 
     [Fact]
-    public void DeadOPShowsTheDeathScreenAndKeepsTheTalkToPlay()
+    public void DeadOPShowsTheDeathScreenWhoseAgainGoesBackToTheScreenAndPlaysTheTalk()
     {
-        Step<deadOP>("dead", null, g => { g.deadToLiveTalkId = 12; g.toscreen = 2; g.CallOverMethodString = "5"; });
+        Level();
+        scenePanel_common screen = ScenePanel(2);
+        screen.gameObject.SetActive(false);
+        Step<deadOP>("dead", null, g => { g.deadToLiveTalkId = 12; g.toscreen = 2; g.talkId = "101"; g.pos_name = "pos_scene2_1"; g.pos = 150; g.CallOverMethodString = "5"; });
         Assert.Equal(12, PlayerPrefs.GetInt("deadToLiveTalkId"));
-        Assert.NotNull(GameObject.Find("deadPanel"));
         Assert.True(Done(5));
+
+        Click(GameObject.Find("deadPanel/again"));
+        Assert.Null(GameObject.Find("deadPanel"));
+        Assert.Equal(2, GameManager.cur_scene);
+        Assert.Equal(2, PlayerPrefs.GetInt("curScene_1"));
+        Assert.True(screen.gameObject.activeSelf);
+        Assert.Equal(150f, screen.root.localPosition.x);
+        Assert.Equal(150f, PlayerPrefs.GetFloat("pos_scene2_1"));
+        Assert.NotEmpty(Object.FindObjectsOfType<readMessagePanel>());
 
         Step<deadOP>("locked", null, g => { g.isCheck = true; g.checkStringList = new[] { "9" }; g.CallOverMethodString = "6"; });
         Assert.False(Done(6));
@@ -161,14 +172,20 @@ public class OtherStepTests : LevelTestBase
     }
 
     [Fact]
-    public void CallCliclOpOpensTheCabinetAtStart()
+    public void CallCliclOpOpensTheCabinetAtStartAndAClickOpensItAgainAtFullSizeAfterReturn()
     {
-        GameObject closeUp = new GameObject("closeUp");
-        closeUp.SetActive(false);
-        open_guizi cabinet = Make<open_guizi>("cabinet", null, o => { o.guizi = closeUp; Child("click", o.transform); });
+        baseGuizi closeUp = Step<baseGuizi>("closeUp", null, g => Child("return", g.transform));
+        closeUp.gameObject.SetActive(false);
+        open_guizi cabinet = Make<open_guizi>("cabinet", null, o => { o.guizi = closeUp.gameObject; Child("click", o.transform); });
         Make<callCliclOp>("auto", null, c => c.go = cabinet.gameObject);
         EngineLoop.RunFor(0.1f);
-        Assert.True(closeUp.activeSelf);
+        Assert.True(closeUp.gameObject.activeSelf);
+
+        Click(closeUp.transform.Find("return"));
+        Assert.False(closeUp.gameObject.activeSelf);
+        Click(cabinet.transform.Find("click"), 0.3f);
+        Assert.Equal(Vector3.one, closeUp.transform.localScale);
+        Assert.Equal(0.6f, closeUp.GetComponent<Image>().color.a, 2);
     }
 
     [Fact]
