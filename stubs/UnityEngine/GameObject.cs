@@ -123,15 +123,20 @@ namespace UnityEngine
         bool ActiveChain() => activeSelfValue && (_transform._parent is null || _transform._parent.go.ActiveChain());
 
         // Calls the method of that name on every component that has one; an error if none has.
-        public void SendMessage(string methodName) => SendMessage(methodName, null, true);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, true);
+        public void SendMessage(string methodName) => SendMessage(methodName, null);
 
-        void SendMessage(string methodName, object value, bool hasValue)
+        public void SendMessage(string methodName, object value)
+        {
+            if (!Message(methodName, value)) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        // The same call without the error, as the physics messages are sent; false if no component has it.
+        internal bool Message(string methodName, object value)
         {
             bool received = false;
             foreach (Component c in components.ToArray())
-                if (!(c is Transform) && !c.destroyed) received |= EngineLoop.Send(c, methodName, value, hasValue);
-            if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                if (!(c is Transform) && !c.destroyed) received |= EngineLoop.Send(c, methodName, value, true);
+            return received;
         }
 
         // Active objects only; "a/b" matches an object b whose parent is a, "/a/b" only from a root a.

@@ -31,16 +31,11 @@ namespace UnityEngine
                     if (!c.isTrigger || !c.isActiveAndEnabled || c.gameObject == b.gameObject || !c.Contains(b.transform.position)) b.inside.Remove(c);
                     else if (b.inside.Add(c))
                     {
-                        Touch(b.gameObject, c);
-                        Touch(c.gameObject, b.GetComponent<Collider2D>());
+                        b.gameObject.Message("OnTriggerEnter2D", c);
+                        c.gameObject.Message("OnTriggerEnter2D", b.GetComponent<Collider2D>());
                     }
                 }
             }
-        }
-
-        static void Touch(GameObject go, Collider2D other)
-        {
-            foreach (Component c in go.components.ToArray()) EngineLoop.Send(c, "OnTriggerEnter2D", other, true);
         }
     }
 
