@@ -236,11 +236,12 @@ public class GameManager : MonoBehaviour
             Destroy(panel);
             cur_scene = toscreen;
             PlayerPrefs.SetInt("curScene_" + cur_level, toscreen);
-            gameSceneManager.instance.showPanel("scene" + toscreen, true, false);
+            string screen = "scene" + toscreen;
+            gameSceneManager.instance.showPanel(screen, true, false);
             if (!string.IsNullOrEmpty(posName))
             {
                 PlayerPrefs.SetFloat(posName, pos);
-                gameSceneManager.instance.FindGlobalOBJ("scene" + toscreen).GetComponent<MoveMap>().setPos(pos);
+                gameSceneManager.instance.FindGlobalOBJ(screen).GetComponent<MoveMap>().setPos(pos);
             }
             if (!string.IsNullOrEmpty(talkId))
             {
