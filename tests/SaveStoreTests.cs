@@ -17,9 +17,11 @@ public class SaveStoreTests : TestBase
         Store.addCanOpenName("door", 2, 1);
         Store.addDontCanOpenName("window", 2, 1);
         Store.AddItem("g1_钥匙", 1, 2);
+        SQLiteTT.Instance.SetValue("volume", "7");
 
         RestartStore();
 
+        Assert.Equal("7", SQLiteTT.Instance.GetValue("volume"));
         Assert.Equal("4721", Store.GetOtherInfo("code", "", 1, 2));
         Assert.True(Store.GetOPState("g1_s2_guizi1_1", 1, 2, false));
         Assert.Equal(1, Store.GetOverGuiZi(1, 2, 5));
@@ -54,6 +56,9 @@ public class SaveStoreTests : TestBase
     {
         Store.AddItem("g1_照片", 1, 1);
         Store.AddItem("g1_照片", 1, 2);
+        GameManager.cur_level = 2;
+        Store.AddItem("g1_照片", 2, 1);
+        GameManager.cur_level = 1;
         Assert.Equal(3, Store.GetItemCount("g1_照片"));
 
         Assert.False(Store.UseItem("g1_照片"));
@@ -62,6 +67,8 @@ public class SaveStoreTests : TestBase
         RestartStore();
         Assert.Equal(0, Store.GetItemCount("g1_照片"));
         Assert.Empty(Store.GetAllItems());
+        GameManager.cur_level = 2;
+        Assert.Equal(1, Store.GetItemCount("g1_照片"));
     }
 
     [Fact]

@@ -132,10 +132,11 @@ namespace SQLiter
             }
             else
             {
-                AllOpInfo.Add(name, value);
+                // UPDATE only changes rows that already exist, so a name with no row gets one from
+                // AddData, with no level or scene.
+                AddData(name, 0, 0, value);
+                return;
             }
-            // UPDATE only changes rows that already exist, so a name with no row is changed in the
-            // cache but never stored; AddData creates rows.
             ExecuteNonQuery("UPDATE OR REPLACE " +
                            SQL_TABLE_NAME +
                            " SET " + COL_VALUE + "='" + Escape(value) + "' WHERE " + COL_NAME + "='" + Escape(name) + "'");
@@ -232,11 +233,11 @@ namespace SQLiter
             if (_reader.Read())
             {
                 int times = _reader.GetInt32(2);
+                // The write below runs on the shared command, so its reader is closed first.
+                _reader.Close();
                 if (times > 1)
                 {
                     t = times - 1;
-                    // The update opens no new reader, but it runs on the shared command while the
-                    // reader is still open.
                     ExecuteNonQuery("UPDATE OR REPLACE " +
                            SQL_TABLE_NAME_INVENTORY +
                            " SET " + COL_USETIM + "='" + t + "' WHERE " + COL_NAME + "='" + Escape(nameKey) + "'" + " AND " + "level='" + GameManager.cur_level + "'");
@@ -267,8 +268,13 @@ namespace SQLiter
 
         public void DeleteInfo(string nameKey)
         {
-            // Removes the name in every level, not only the current one.
-            ExecuteNonQuery("DELETE FROM infos_inventory WHERE name='" + Escape(nameKey) + "'");
+            // Removes the name in the current level only.
+            IDbDataParameter level = _command.CreateParameter();
+            level.ParameterName = "@level";
+            level.Value = GameManager.cur_level;
+            _command.Parameters.Add(level);
+            ExecuteNonQuery("DELETE FROM infos_inventory WHERE name='" + Escape(nameKey) + "' AND level=@level");
+            _command.Parameters.Clear();
         }
 
         /// <summary>
@@ -279,8 +285,7 @@ namespace SQLiter
         /// <param name="times">数量</param>
         public void Add_inventoryItem(string name, int level, int times)
         {
-            // REPLACE overwrites the count for a name; since name is UNIQUE across levels, the
-            // same name in another level is replaced too.
+            // REPLACE overwrites the count for a name in that level; other levels keep theirs.
             _sqlString = "INSERT OR REPLACE INTO " +
                 SQL_TABLE_NAME_INVENTORY + " (" + COL_NAME + "," + COL_LEVEL + "," + COL_USETIM + ")" +
                          " VALUES ('" + Escape(name) + "'," + level + "," + times + ");";
@@ -404,8 +409,8 @@ namespace SQLiter
             }
             _reader.Close();
 
-            // The inventory table uses synchronous OFF, so recent writes can be lost on a crash.
-            _command.CommandText = "PRAGMA synchronous = OFF";
+            // synchronous is set for the whole connection, so it stays ON as OPINFO needs.
+            _command.CommandText = "PRAGMA synchronous = ON";
             _command.ExecuteNonQuery();
             _command.CommandText = "PRAGMA synchronous";
             _reader = _command.ExecuteReader();
@@ -433,9 +438,10 @@ namespace SQLiter
                 _command.ExecuteNonQuery();
 
                 _sqlString = "CREATE TABLE IF NOT EXISTS " + SQL_TABLE_NAME_INVENTORY + " ("
-                             + COL_NAME + " TEXT UNIQUE, "
+                             + COL_NAME + " TEXT, "
                              + COL_LEVEL + " INTEGER, "
-                             + COL_USETIM + " INTEGER)";
+                             + COL_USETIM + " INTEGER, "
+                             + "UNIQUE (" + COL_NAME + ", " + COL_LEVEL + "))";
 
                 _command.CommandText = _sqlString;
                 _command.ExecuteNonQuery();
