@@ -96,10 +96,10 @@ public class ClearLevelData : MiniGameCompleteAction
         PlayerPrefs.DeleteKey("curScene_" + level);
         PlayerPrefs.DeleteKey("curSceneTX_" + level);
         PlayerPrefs.DeleteKey("isPassLevel" + level);
-        // The leading space is part of the saved key and must match it exactly.
-        PlayerPrefs.DeleteKey(" new_showPage" + level);
-        // Page keys are indexed from 0, so they use level - 1. The first 200 page entries are
-        // removed.
+        // The leading space is part of the saved key and must match it exactly. Page keys are
+        // indexed from 0, so they use level - 1.
+        PlayerPrefs.DeleteKey(" new_showPage" + (level - 1));
+        // The first 200 page entries are removed.
         for (int i = 0; i < 200; i++)
         {
             PlayerPrefs.DeleteKey("PageOpOver" + (level-1) + "_" + i);

@@ -95,9 +95,15 @@ public class MiniGameController : MonoBehaviour
     #endregion
 
     #region Action perform when player clicked, and check completion.
-    private void Update()
+    private async void Update()
     {
-        if (CompletionChecksOnUpdate) CheckCompletion();
+        // Like a click, the check waits for the one before it to finish and stops once paused.
+        if (CompletionChecksOnUpdate && !Pause && ReturnButton.GetComponent<Image>().raycastTarget)
+        {
+            ReturnButton.GetComponent<Image>().raycastTarget = false;
+            await CheckCompletion();
+            ReturnButton.GetComponent<Image>().raycastTarget = true;
+        }
     }
 
     async void OnPointerClick(GameObject go)

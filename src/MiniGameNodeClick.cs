@@ -65,9 +65,8 @@ public class MiniGameFocusClick:MiniGameNodeClick
         {
             if (!clickedGO.transform.Find("Focus"))
             {
-                // Instantiate clones the new empty object; the source itself stays in the scene
-                // root.
-                focus = GameObject.Instantiate(new GameObject(), clickedGO.transform);
+                focus = new GameObject();
+                focus.transform.SetParent(clickedGO.transform, false);
 
                 if (useSeparateFocusSprite)
                 {

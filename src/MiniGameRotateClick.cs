@@ -13,11 +13,11 @@ public class MiniGameRotateClick : MiniGameNodeClick
 
         // Delays are in milliseconds and are converted to seconds for DOTween.
         await Task.Delay(StartDelay);
-        // The target adds RotateValue to the current world Z angle, so repeated clicks keep
+        // The target adds RotateValue to the current local Z angle, so repeated clicks keep
         // turning further.
-        clickedGO.transform.DOLocalRotate(new Vector3(clickedGO.transform.eulerAngles.x,
-            clickedGO.transform.eulerAngles.y,
-            clickedGO.transform.eulerAngles.z + RotateValue),
+        clickedGO.transform.DOLocalRotate(new Vector3(clickedGO.transform.localEulerAngles.x,
+            clickedGO.transform.localEulerAngles.y,
+            clickedGO.transform.localEulerAngles.z + RotateValue),
             Duration / 1000.0f)
             .SetEase(RotateStyle);
         await Task.Delay(Duration);

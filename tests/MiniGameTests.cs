@@ -155,6 +155,8 @@ public class MiniGameTests : TestBase
         store.SaveOverGuiZi(3, 1, 4, 1);
         GameManager.SetPassLevel(2);
         GameManager.SetPassLevel(3);
+        PlayerPrefs.SetInt(" new_showPage1", 1);
+        PlayerPrefs.SetInt(" new_showPage2", 1);
         foreach (int id in new[] { 2012, 1022, 2031 }) SentenceManager.Instance.GetSentence(id).View();
         Assert.True(CheckpointManager.Instance.GetCheckpoint(2).IsAllClear);
 
@@ -174,6 +176,8 @@ public class MiniGameTests : TestBase
         Assert.True(CheckpointManager.Instance.GetCheckpoint(1).IsAllClear);
         Assert.Equal(1, store.GetOverGuiZi(3, 1, 4));
         Assert.True(GameManager.GetPassLevel(3));
+        Assert.False(PlayerPrefs.HasKey(" new_showPage1"));
+        Assert.True(PlayerPrefs.HasKey(" new_showPage2"));
     }
 
     static void Shows(MiniGameController g, GameObject flag) =>
@@ -244,6 +248,18 @@ public class MiniGameTests : TestBase
         Assert.True(parentDone.activeSelf);
         Click(child.Nodes[1]);
         Assert.Null(child.Nodes[1].transform.Find("Activation"));
+
+        // Checked on every frame, a game that pauses on complete completes once.
+        var flip = Flag("flip");
+        Game<Image>(1, g =>
+        {
+            g.CompletionChecksOnUpdate = g.PauseOnComplete = true;
+            Part<MiniGameAlwaysTrueCheck>(g);
+            Part<MiniGameCompleteSwitchActivation>(g, p => p.SwitchGos = new[] { flip });
+        });
+        EngineLoop.Frame();
+        EngineLoop.Frame();
+        Assert.True(flip.activeSelf);
     }
 
     public class CountingSetUp : MiniGameSetUp
