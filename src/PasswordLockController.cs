@@ -65,8 +65,8 @@ public class PasswordLockController : MonoBehaviour
                     spriteList[i].Enqueue(spriteList[i].Dequeue());
             }
             // Re-spins all wheels until fewer than allowMaximumCorrectsOnInitial already show the
-            // answer. With a value of 0 or less the condition always holds and this never ends.
-            while (spriteList.Where(n => spritesWithAnswerOrder[spriteList.IndexOf(n)].Equals(n.Peek())).Count() >= allowMaximumCorrectsOnInitial)
+            // answer. A value of 0 or less sets no limit, so the wheels are not re-spun.
+            while (allowMaximumCorrectsOnInitial > 0 && spriteList.Where(n => spritesWithAnswerOrder[spriteList.IndexOf(n)].Equals(n.Peek())).Count() >= allowMaximumCorrectsOnInitial)
             {
                 for (int i = 0; i < spritesWithAnswerOrder.Length; i++)
                 {

@@ -510,6 +510,7 @@ public class PuzzleTests : TestBase
     static Sprite[] Symbols => new[] { Sp("A"), Sp("B"), Sp("C") };
     PasswordLockController wheels;
     Image[] wheelImages;
+    int allowCorrects = 1;
 
     void Wheels(PasswordLockController.ChangeType type, params Sprite[] answer)
     {
@@ -536,7 +537,7 @@ public class PuzzleTests : TestBase
             Set(w, "changeType", type);
             Set(w, "changeSpeed", type == PasswordLockController.ChangeType.Fill ? 0.1f : 0.2f);
             Set(w, "movingNearMovingDistance", 50f);
-            Set(w, "allowMaximumCorrectsOnInitial", 1);
+            Set(w, "allowMaximumCorrectsOnInitial", allowCorrects);
             w.rtn = Return();
         });
         EngineLoop.RunFor(0.05f);
@@ -569,6 +570,10 @@ public class PuzzleTests : TestBase
         Assert.Equal(1, img.fillAmount, 2);
         Assert.Same(Symbols[(k + 1) % 3], img.sprite);
         Assert.Same(img.sprite, wheels.transform.Find("backgrounds/back0").GetComponent<Image>().sprite);
+        // A lock left with no limit on wheels showing the answer starts too.
+        allowCorrects = 0;
+        Assert.True(System.Threading.Tasks.Task.Run(() => Wheels(PasswordLockController.ChangeType.Fill, Symbols[0])).Wait(3000));
+        Assert.Contains(wheelImages[0].sprite, Symbols);
     }
 
     [Fact]
