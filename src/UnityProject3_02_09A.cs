@@ -523,8 +523,7 @@ public class OfficePanel : MonoBehaviour
 public class PdBookPage : MonoBehaviour
 {
     /// <summary>
-    /// If the book is on paper 0, the 0 set here is overwritten right away, so a right click always
-    /// leaves the flip time at 0.5 s.
+    /// Turning right from paper 0 flips instantly; other papers use 0.5 s.
     /// </summary>
     public void BookClickR()
     {
@@ -532,8 +531,10 @@ public class PdBookPage : MonoBehaviour
         {
             GetComponent<AutoFlip>().PageFlipTime = 0f;
         }
-
-        GetComponent<AutoFlip>().PageFlipTime = 0.5f;
+        else
+        {
+            GetComponent<AutoFlip>().PageFlipTime = 0.5f;
+        }
     }
 
     public void BookClickL()

@@ -139,7 +139,7 @@ public class EffectsAndBehaviourTests : TestBase
         Assert.Equal(0.5f, flip.PageFlipTime);
         pro.currentPaper = 0;
         book.BookClickR();
-        Assert.Equal(0.5f, flip.PageFlipTime);
+        Assert.Equal(0f, flip.PageFlipTime);
     }
 
     [Fact]
