@@ -47,8 +47,8 @@ public class Change_picture_s11_guizi3 : baseGuizi
     {
         for (int i = 0; i < item_btn.Length; i++)
         {
-            // init runs again on each re-enable, so the click binding is added once more each
-            // time.
+            // init runs again on each re-enable; AddOnEvent replaces the earlier binding, so a
+            // press still calls Click1 once.
             NewEventInterface.AddOnEvent(item_btn[i], Click1);
             changePassWord(item_btn[i].gameObject, lockList[i], true);
         }
@@ -61,8 +61,9 @@ public class Change_picture_s11_guizi3 : baseGuizi
         {
             if (tr == item_btn[i])
             {
-                // Links: 0 moves 2, 1 moves 3, 2 moves 1, 3 moves 0.
-                change(i);
+                // Links: 0 moves 2, 1 moves 3, 2 moves 1, 3 moves 0. The answer is checked once
+                // the linked tile has changed too.
+                change(i, false);
                 if (i == 0)
                 {
                     change(2);
@@ -83,7 +84,7 @@ public class Change_picture_s11_guizi3 : baseGuizi
         }
     }
 
-    void change(int i)
+    void change(int i, bool check = true)
     {
         lockList[i]++;
         // Pictures are numbered from 1, so with 4 pictures the value cycles 1,2,3,4,1.
@@ -91,10 +92,10 @@ public class Change_picture_s11_guizi3 : baseGuizi
         {
             lockList[i] = 1;
         }
-        changePassWord(item_btn[i].gameObject, lockList[i]);
+        changePassWord(item_btn[i].gameObject, lockList[i], false, check);
     }
 
-    void changePassWord(GameObject go, int numb, bool init = false)
+    void changePassWord(GameObject go, int numb, bool init = false, bool check = true)
     {
         if (isOpen) return;
         for (int i = 0; i < go.transform.childCount; i++)
@@ -110,6 +111,7 @@ public class Change_picture_s11_guizi3 : baseGuizi
         }
         go.transform.Find("" + numb).gameObject.SetActive(true);
         audioManager.GetInstance().PlaySoundEffect("music/btnCommon");
+        if (!check) return;
         for (int i = 0; i < lockList.Length; i++)
         {
             if (lockList[i] != ans[i])
