@@ -71,8 +71,9 @@ public class BookClickController : MonoBehaviour {
     }
 
     public void Restart() {
-        // Books that are mid-animation or already in state 0 ignore Restart but are still saved as
-        // 0 below.
+        // Ignored while a book is animating, as that book blocks every book's Restart; books
+        // already in state 0 ignore Restart and stay 0 below.
+        if (ClickBookScript.IsActing) return;
         for(int i = 0; i < transform.childCount - 2; i++) {
             transform.GetChild(i).GetComponent<ClickBookScript>().Restart();
         }

@@ -23,9 +23,10 @@ public class ClickBookScript : MonoBehaviour, IPointerClickHandler {
     int OneThridBookBtnIndex;
     public BookClickController controller;
     /// <summary>
-    /// Static, so one animating book blocks clicks on all books until its AfterMove runs.
+    /// Static, so one animating book blocks clicks on all books and the shelf's restart until its
+    /// AfterMove runs.
     /// </summary>
-    private static bool IsActing = false;
+    public static bool IsActing = false;
 
     void OnEnable()
     {
