@@ -288,15 +288,14 @@ public partial class readMessagePanel : MonoBehaviour
         float Ts = nn * speed;
         talkText.text = string.Empty;
         nextBtn.gameObject.SetActive(false);
-        // Kills the previous typing tween first. Killing it runs its OnKill, which shows the next
-        // button briefly until the line below hides it again.
+        // Kills the previous typing tween first. Killing it does not show the next button.
         if (ter != null)
         {
             ter.Kill();
         }
-        // OnKill fires whether the tween completes or is killed, so the next button always appears
-        // when typing ends.
-        ter = talkText.DOText(S, Ts).OnKill(() =>
+        // OnComplete fires when typing ends or is completed at once, so the next button appears
+        // then.
+        ter = talkText.DOText(S, Ts).OnComplete(() =>
         {
             showNextButton();
         });
@@ -305,15 +304,16 @@ public partial class readMessagePanel : MonoBehaviour
 
     void showTextNext()
     {
-        // showTextNext and showTextNext1 call each other through OnKill, blinking ">>>" forever.
-        nextText.DOText(string.Empty, .5f).OnKill(showTextNext1);
+        // showTextNext and showTextNext1 call each other through OnComplete, blinking ">>>" until
+        // the panel is destroyed.
+        nextText.DOText(string.Empty, .5f).OnComplete(showTextNext1);
 
     }
 
 
     void showTextNext1()
     {
-        nextText.DOText(">>>", .5f).OnKill(showTextNext);
+        nextText.DOText(">>>", .5f).OnComplete(showTextNext);
     }
 
     void changeImage(Transform tr, string index)  //更改形象
@@ -345,9 +345,9 @@ public partial class readMessagePanel : MonoBehaviour
 
     void showNextButton()
     {
-        // instance is cleared in OnDestroy, so a tween that finishes after teardown does not touch
-        // the button.
-        if (instance != null)
+        // This panel is null once destroyed, so a tween that finishes after teardown does not touch
+        // the button; another panel's destruction does not stop it.
+        if (this != null)
         {
             nextBtn.gameObject.SetActive(true);
         }

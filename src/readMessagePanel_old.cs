@@ -87,13 +87,13 @@ public class readMessagePanel_old : MonoBehaviour
     //测试下一句
     void showTextNext()
     {
-        // The two methods restart each other from OnKill, so the ">>>" hint blinks for as long as
-        // the tween chain lives.
-        nextText.DOText(string.Empty, 0.5f).OnKill(showTextNext1);
+        // The two methods restart each other from OnComplete, so the ">>>" hint blinks until the
+        // panel is destroyed.
+        nextText.DOText(string.Empty, 0.5f).OnComplete(showTextNext1);
     }
     void showTextNext1()
     {
-        nextText.DOText(">>>", 0.5f).OnKill(showTextNext);
+        nextText.DOText(">>>", 0.5f).OnComplete(showTextNext);
     }
 
     //修改对话头像
@@ -200,11 +200,11 @@ public class readMessagePanel_old : MonoBehaviour
 
         int length = ss[1].Length;
 
-        // A "<color=#rrggbb>" tag plus "</color>" is 15 characters, so typing time counts visible
+        // A "<color=#rrggbb>" tag plus "</color>" is 23 characters, so typing time counts visible
         // text only; this assumes a single colour tag.
         if (ss[1].Contains("<color=#"))
         {
-            length -= 15;
+            length -= 23;
         }
 
         // Example: 40 visible characters at speed 0.05 types out in 2 seconds.
@@ -212,20 +212,19 @@ public class readMessagePanel_old : MonoBehaviour
         talkText.text = string.Empty;
 
         nextBtn.gameObject.SetActive(false);
-        // Killing the previous tween fires its OnKill, briefly showing the next button before it
-        // is hidden again by the new line.
+        // Killing the previous tween does not show the next button; only completing a line does.
         if (ter != null)
         {
             ter.Kill();
         }
-        ter = talkText.DOText(ss[1], time).OnKill(showNextButton);
+        ter = talkText.DOText(ss[1], time).OnComplete(showNextButton);
     }
 
     void showNextButton()
     {
-        // instance is null after OnDestroy, so a tween killed during destruction does not touch
-        // the button.
-        if (instance != null)
+        // This panel is null once destroyed, so a line that ends after destruction does not touch
+        // the button; another panel's destruction does not stop it.
+        if (this != null)
             nextBtn.gameObject.SetActive(true);
     }
 

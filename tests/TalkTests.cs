@@ -122,9 +122,9 @@ public class TalkTests : TestBase
     [Fact]
     public void ChoiceLeadsToItsTalkAndStaysGreyOnceTaken()
     {
-        int closed = 0;
+        int closed = 0, picked = -1;
         readSeleInfoPanel choice = ChoicePanel();
-        choice.showTalk("1", i => closed++);
+        choice.showTalk("1", i => { closed++; picked = i; });
         Assert.Equal(new[] { "问他昨晚在哪", "问他认识死者吗", "什么也不问" },
             new[] { TextOf(choice, "info/1/Text").text, TextOf(choice, "info/2/Text").text, TextOf(choice, "info/3/Text").text });
         Assert.False(choice.transform.Find("info/4").gameObject.activeSelf);
@@ -132,6 +132,7 @@ public class TalkTests : TestBase
 
         Click(choice.transform.Find("info/2"));
         Assert.Equal(1, closed);
+        Assert.Equal(1, picked);
         Assert.True(choice == null);
         Assert.Equal("科尔|死者？我从没见过他。", Line(readMessagePanel.instance));
 
@@ -166,7 +167,7 @@ public class TalkTests : TestBase
     public void OldTalkPanelPlaysItsLinesWithNamesThenCallsBack()
     {
         int over = 0;
-        readMessagePanel_old panel = Make<readMessagePanel_old>("talkPanel_old", null, p =>
+        System.Func<readMessagePanel_old> make = () => Make<readMessagePanel_old>("talkPanel_old", null, p =>
         {
             p.speed = 0.05f;
             foreach (string n in new[] { "quickOverTalkClick", "return", "avatar", "other" }) Child(n, p.transform).AddComponent<Image>();
@@ -180,9 +181,13 @@ public class TalkTests : TestBase
                 Child("Text", p.transform.Find(n)).AddComponent<Text>();
             }
         });
+        readMessagePanel_old panel = make();
         panel.showTalk(1, () => over++);
+        // Another panel going away leaves this one playing.
+        Object.Destroy(make().gameObject);
         EngineLoop.RunFor(0.6f);
         Click(panel.transform.Find("quickOverTalkClick"));
+        Assert.True(panel.transform.Find("next").gameObject.activeSelf);
         Assert.Equal("你终于来了。", TextOf(panel, "info/Text").text);
         Assert.Equal("神秘人:", TextOf(panel, "pbj").text);
 
