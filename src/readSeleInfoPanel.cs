@@ -71,6 +71,7 @@ public class readSeleInfoPanel : MonoBehaviour
 
     void showSele(string text)
     {
+        SeleIndex = currentSelection.SelectionTextList.IndexOf(text);
         TalkManager.Talk talk = currentSelection.AfterSelectionAndGetTalk(text);
         if (talk != null)
         {
@@ -203,7 +204,7 @@ public class readSeleInfoPanel : MonoBehaviour
     //关闭
     public void close()
     {
-        // SeleIndex is passed as is; this class never assigns it.
+        // SeleIndex is the picked option's place in the selection's option list.
         if (callB != null)
             callB(SeleIndex);
         Destroy(gameObject);
