@@ -80,14 +80,25 @@ public class showCJPanel_home : MonoBehaviour {
 			});
 		});
 	}
+	void OnDestroy() {
+		// Ends a pending fade-in first, since its end starts the hide timer.
+		if (tweener != null) {
+			tweener.Kill (false);
+		}
+		if (timeID != 0) {
+			timerManager.GetInstance ().cancelTimer (timeID);
+		}
+	}
 	void init() {
 		string str = PlayerPrefs.GetString ("CJManagerText", string.Empty);
+		int earned = 0;
 		for (int i = 0; i < content.childCount; i++) {
 			Transform tr = content.GetChild (i);
 			string need = dictInfo[tr.name];
 			// Substring match on one stored string, so a marker contained inside another marker's
 			// text also counts as earned.
 			if (str.Contains (need)) {
+				earned++;
 				tr.Find("yes").gameObject.SetActive(true);
 				tr.Find("no").gameObject.SetActive(false);
 			} else {
@@ -95,7 +106,9 @@ public class showCJPanel_home : MonoBehaviour {
 				tr.Find("yes").gameObject.SetActive(false);
 			}
 		}
-		if (content.childCount == 15) {
+		// All 15 are earned when every entry but the hidden one of the top-tier pair is; with both of
+		// the pair stored, one of them is not counted.
+		if (earned - (str.Contains ("精品游戏鉴赏家") && str.Contains ("精品游戏共建人") ? 1 : 0) == 15) {
 			transform.Find ("root/AllCJ").gameObject.SetActive (true);
 		}
 		// Only one of the two top-tier entries is shown; when both markers are stored the later

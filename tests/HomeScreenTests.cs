@@ -99,9 +99,13 @@ public class HomeScreenTests : LevelTestBase
         Assert.True(panel.content.Find("视频达人/no").gameObject.activeSelf);
         Assert.True(panel.content.Find("鉴赏家").gameObject.activeSelf);
         Assert.False(panel.content.Find("共建人").gameObject.activeSelf);
+        Assert.False(panel.transform.Find("root/AllCJ").gameObject.activeSelf);
+        string all = string.Join("|", panel.dictInfo.Values);
 
         Click(panel.close);
         Assert.Null(UiRoot().Find("ChengJiuShowPanel"));
+        PlayerPrefs.SetString("CJManagerText", all);
+        Assert.True(Achievements().transform.Find("root/AllCJ").gameObject.activeSelf);
     }
 
     [Fact]
