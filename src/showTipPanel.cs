@@ -12,6 +12,8 @@ public class showTipPanel : MonoBehaviour
     private Image talkImage;
     private Text talkText;
     private int talkID;
+    private int timeID = 0;
+    private Tweener fade;
     public static showTipPanel instance;
     private string talkinfo;
 
@@ -22,8 +24,8 @@ public class showTipPanel : MonoBehaviour
 
     private void init()
     {
-        // Only the first instance caches its children; later calls keep the existing references.
-        if (instance)
+        // Each panel caches its children once; later calls keep the existing references.
+        if (talk)
             return;
 
         instance = this;
@@ -37,17 +39,21 @@ public class showTipPanel : MonoBehaviour
         // Asking again for the tip already shown does nothing, so it does not restart its timer.
         if (this.talkID == talkID)
             return;
+        // A new tip stops the pending one's timer and fade-out, so it gets its own two seconds.
+        timerManager.GetInstance().cancelTimer(timeID);
+        if (fade != null)
+            fade.Kill();
         init();
         this.talkID = talkID;
         talkinfo = GameTIshi.getInfo(talkID);
         talkText.text = talkinfo;
         talkImage.DOFade(1, 0.5f);
-        timerManager.GetInstance().addTimer(2, over);
+        timeID = timerManager.GetInstance().addTimer(2, over);
     }
 
     private void over(int id, object obj)
     {
-        // The panel is destroyed when the fade-out tween is killed, which also covers completion.
-        talkImage.DOFade(0, 0.5f).OnKill(() => { Destroy(gameObject); });
+        // The panel is destroyed when the fade-out tween completes; a new tip kills it instead.
+        fade = talkImage.DOFade(0, 0.5f).OnComplete(() => { Destroy(gameObject); });
     }
 }

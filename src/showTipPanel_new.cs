@@ -17,6 +17,7 @@ public class showTipPanel_new : MonoBehaviour
     private string talkinfo;
     public delegate void OverCallback();
     private OverCallback callB;
+    private Tweener fade;
     
     private void Awake()
     {
@@ -25,7 +26,7 @@ public class showTipPanel_new : MonoBehaviour
 
     private void init()
     {
-        if (instance)
+        if (talk)
             return;
 
         instance = this;
@@ -38,11 +39,13 @@ public class showTipPanel_new : MonoBehaviour
     {
         if (this.talkID == talkID)
             return;
-        // A new tip cancels the pending one and runs its callback straight away, so each callback
-        // is called once.
+        // A new tip cancels the pending one (its timer or its fade-out) and runs its callback
+        // straight away, so each callback is called once.
         if (timeID != 0)
         {
             timerManager.GetInstance().cancelTimer(timeID);
+            if (fade != null)
+                fade.Kill();
             timeID = 0;
             if (callB != null)
                 callB();
@@ -60,6 +63,6 @@ public class showTipPanel_new : MonoBehaviour
     private void over(int id, object obj)
     {
         // The timer ID is cleared and the callback runs only after the panel is gone.
-        talkImage.DOFade(0, 1f).OnKill(() => { timeID = 0; DestroyImmediate(gameObject); if (callB != null)callB(); });
+        fade = talkImage.DOFade(0, 1f).OnComplete(() => { timeID = 0; DestroyImmediate(gameObject); if (callB != null)callB(); });
     }
 }

@@ -46,6 +46,15 @@ public class ItemTipTests : LevelTestBase
         Assert.True(tips[0] != null);
         EngineLoop.RunFor(1.2f);
         Assert.True(tips[0] == null);
+        // A new tip during the fade-out stops it; a second panel shows its own tip.
+        GameManager.GetInstance().showTip(22);
+        EngineLoop.RunFor(2.2f);
+        GameManager.GetInstance().showTip(30);
+        EngineLoop.RunFor(0.6f);
+        Assert.True(showTipPanel.instance != null);
+        var second = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/public/tipPanel")).GetComponent<showTipPanel>();
+        second.showTalk(22);
+        Assert.Equal(GameTIshi.getInfo(22), second.transform.Find("info/Text").GetComponent<Text>().text);
 
         Started<readTipData>("readTipData");
         Assert.Equal("用钥匙打开仓库的门。", readTipData.getInfo(1, 2));
@@ -57,8 +66,9 @@ public class ItemTipTests : LevelTestBase
     [Fact]
     public void NewTipEndsThePendingOneAtOnceAndCallsBackWhenItsTimeIsUp()
     {
-        showTipPanel_new tip = Make<showTipPanel_new>("tipPanel_new", null, p =>
+        Func<showTipPanel_new> make = () => Make<showTipPanel_new>("tipPanel_new", null, p =>
             Child("Text", WithImage("info", p.transform).transform).AddComponent<Text>());
+        showTipPanel_new tip = make(), tip2 = make();
         int first = 0, second = 0;
         tip.showTalk(22, 1, () => first++);
         tip.showTalk(30, 1, () => second++);
@@ -67,6 +77,14 @@ public class ItemTipTests : LevelTestBase
         Assert.True(EngineLoop.RunUntil(() => second == 1, 3));
         Assert.True(tip == null);
         Assert.Equal(1, first);
+        // A new tip during the fade-out stops it and gets its full time.
+        tip2.showTalk(22, 1, () => first++);
+        EngineLoop.RunFor(1.5f);
+        tip2.showTalk(30, 1, () => second++);
+        Assert.Equal(2, first);
+        EngineLoop.RunFor(0.7f);
+        Assert.True(tip2 != null && second == 1);
+        Assert.True(EngineLoop.RunUntil(() => second == 2, 3));
 
         randomShowTip random = Started<randomShowTip>("randomTip", r =>
             r.items = new[] { "a", "b", "c" }.Select(n => Child(n, r.transform).transform).ToArray());
