@@ -29,7 +29,7 @@ public class MieBa : MonoBehaviour
         // Velocity is reapplied every physics step, so collisions or gravity never build up; sl
         // scales the speed and defaults to 1.
         GetComponent<Rigidbody2D>().velocity = speed * sl;
-        // isLQ is only ever set false in the shown code, so this countdown never starts.
+        // isLQ is only ever set false in this code, so this countdown never starts.
         if (isLQ)
         {
             time -= Time.deltaTime;
