@@ -709,8 +709,8 @@ public class PutItemopMore : baseGuizi
                     Transform ItemClone = Instantiate(daoju, daoju.position, daoju.rotation, daoju.parent);
                     ItemClone.SetParent(uiManager.instance.transform, true);
                     // With the fly animation, the slot image appears after the 0.5 s flight via
-                    // op11, and completion is checked there, not below.
-                    timerManager.GetInstance().addTimer(0.5f, op11, itemRoot.Find(go.name));
+                    // showFlownItem, and completion is checked there, not below.
+                    timerManager.GetInstance().addTimer(0.5f, showFlownItem, itemRoot.Find(go.name));
                     ItemClone.DOMove(click_btn.position, 0.5f).OnKill(() => { DestroyObject(ItemClone.gameObject); });
                 }
                 else
@@ -758,7 +758,7 @@ public class PutItemopMore : baseGuizi
         }
     }
 
-    private void op11(int id, System.Object tr1)
+    private void showFlownItem(int id, System.Object tr1)
     {
         Transform item = ((Transform)tr1);
         item.gameObject.SetActive(true);
