@@ -8,9 +8,9 @@ public class checkHasNewInfo : baseGuizi
     void Start()
     {
         // Opens while the latest end-event key differs from the one last viewed.
-        string info1 = PlayerPrefs.GetString("EndEventKey", "");
-        string info2 = PlayerPrefs.GetString("Look_EndEventKey", "");
-        if (info1 != info2)
+        string endEventKey = PlayerPrefs.GetString("EndEventKey", "");
+        string lookEndEventKey = PlayerPrefs.GetString("Look_EndEventKey", "");
+        if (endEventKey != lookEndEventKey)
         {
             onOpen();
         }
