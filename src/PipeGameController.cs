@@ -1,6 +1,5 @@
 using DG.Tweening;
-using Newtonsoft.Json
-    ;
+using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
