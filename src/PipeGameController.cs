@@ -11,8 +11,7 @@ using UnityEngine.UI;
 /// order. Each of the two lines counts as solved when every cell listed in its answer indices holds
 /// the sprite that cell had in the scene layout.
 /// </summary>
-public class 
-PipeGameController : MonoBehaviour
+public class PipeGameController : MonoBehaviour
 {
 
     public Transform Arrows;
