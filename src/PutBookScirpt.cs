@@ -8,8 +8,7 @@ using UnityEngine.UI;
 /// One shelf slot. A click places the selected book if the slot is empty, or takes the book back if
 /// it is filled.
 /// </summary>
-public class 
-PutBookScirpt: MonoBehaviour, IPointerClickHandler
+public class PutBookScirpt: MonoBehaviour, IPointerClickHandler
 {
     public int State;
 
