@@ -1,6 +1,5 @@
 using DG.Tweening;
-using Newtonsoft.Json
-    ;
+using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -12,8 +11,7 @@ using UnityEngine.UI;
 /// order. Each of the two lines counts as solved when every cell listed in its answer indices holds
 /// the sprite that cell had in the scene layout.
 /// </summary>
-public class 
-PipeGameController : MonoBehaviour
+public class PipeGameController : MonoBehaviour
 {
 
     public Transform Arrows;
