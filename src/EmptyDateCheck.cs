@@ -13,16 +13,16 @@ public class EmptyDateCheck : MiniGameCompletionCheck
 	{
 		int cen = Convert.ToInt32(text[0].text);
 		//1是百位
-		int two = Convert.ToInt32(text[1].text) * 10 + Convert.ToInt32(text[2].text);
+		int month = Convert.ToInt32(text[1].text) * 10 + Convert.ToInt32(text[2].text);
 		//2是个0
-		int one = Convert.ToInt32(text[3].text) * 10 + Convert.ToInt32(text[4].text);
+		int day = Convert.ToInt32(text[3].text) * 10 + Convert.ToInt32(text[4].text);
 
 		// The five texts must hold digits, or Convert throws. For example, texts 1,0,3,0,6 give
-		// cen 1, two 3 and one 6, which returns true.
+		// cen 1, month 3 and day 6, which returns true.
 		if (cen > 1) { return true; }
-		if (cen == 1 && two > 3) { return true; }
-		if (cen == 1 && two == 3 && one > 5) { return true; }
-		if (cen == 0 && two < 11) { return true; }
+		if (cen == 1 && month > 3) { return true; }
+		if (cen == 1 && month == 3 && day > 5) { return true; }
+		if (cen == 0 && month < 11) { return true; }
 
 
 

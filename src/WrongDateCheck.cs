@@ -13,23 +13,22 @@ public class WrongDateCheck : MiniGameCompletionCheck
 	{
 		int cen = Convert.ToInt32(text[0].text);
 		//1是百位
-		int two = Convert.ToInt32(text[1].text) * 10 + Convert.ToInt32(text[2].text);
+		int month = Convert.ToInt32(text[1].text) * 10 + Convert.ToInt32(text[2].text);
 		//2是个0
-		int one = Convert.ToInt32(text[3].text) * 10 + Convert.ToInt32(text[4].text);
+		int day = Convert.ToInt32(text[3].text) * 10 + Convert.ToInt32(text[4].text);
 
-		// two acts as a month from 1 to 12 and one as a day from 1 to 31. A true result marks the
-		// date as wrong.
-		if (two > 12 || two == 0 ) { return true; }
-		if (one > 31 || one == 0) { return true; }
+		// month runs from 1 to 12 and day from 1 to 31. A true result marks the date as wrong.
+		if (month > 12 || month == 0 ) { return true; }
+		if (day > 31 || day == 0) { return true; }
 
-		if(one == 31) 
+		if(day == 31) 
 		{ 
-			if(two == 2 || two == 4 || two == 6 || two == 9 || two == 11) 
+			if(month == 2 || month == 4 || month == 6 || month == 9 || month == 11) 
 			{ return true; } 
         }
-        if (one > 29 && two == 2) { return true; }
+        if (day > 29 && month == 2) { return true; }
         // Day 29 of month 2 passes only when cen is 2 or 6.
-        if (one == 29 && two == 2 && cen != 2 && cen != 6) { return true; }
+        if (day == 29 && month == 2 && cen != 2 && cen != 6) { return true; }
 
         return false;
 	}
