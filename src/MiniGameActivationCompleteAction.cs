@@ -25,11 +25,11 @@ public class MiniGameCompleteSwitchActivation:MiniGameCompleteAction
     public GameObject[] SwitchGos;
     public async override Task OnComplete()
     {
-        foreach(var i in SwitchGos)
+        foreach(var go in SwitchGos)
         {
             // Flips each object's own active state, so running this twice restores the original
             // layout.
-            i.SetActive(!i.activeSelf);
+            go.SetActive(!go.activeSelf);
         }
     }
 }
