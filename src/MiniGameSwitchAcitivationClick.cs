@@ -8,10 +8,10 @@ public class MiniGameSwitchAcitivationClick : MiniGameNodeClick
     public override async Task NodeClick(GameObject clickedGO)
     {
         // Toggles the "Activation" overlay; the first click creates it as a copy of the node.
-        var gtf = clickedGO.transform.Find("Activation");
-        if (gtf)
+        var activation = clickedGO.transform.Find("Activation");
+        if (activation)
         {
-            gtf.gameObject.SetActive(!gtf.gameObject.activeSelf);
+            activation.gameObject.SetActive(!activation.gameObject.activeSelf);
         }
         else
         {
