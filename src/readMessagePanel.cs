@@ -269,23 +269,23 @@ public partial class readMessagePanel : MonoBehaviour
 
         // Typing time is based on the visible characters only. For example, 50 characters with one
         // colour tag and 3 punctuation marks give 50 - 23 - 3 = 24, so the time is 24 × speed.
-        int nn = S.Length;
-        int mm = 0;
-        mm += Regex.Matches(S, "<color=#").Count; //获取标签的个数
+        int visibleLength = S.Length;
+        int tagCount = 0;
+        tagCount += Regex.Matches(S, "<color=#").Count; //获取标签的个数
         // Assumes every colour tag, opening plus closing, takes exactly 23 characters.
-        nn -= 23 * mm;//每个标签占用23个字符                                                                                            
+        visibleLength -= 23 * tagCount;//每个标签占用23个字符                                                                                            
 
-        int pp = 0;
-        string[] ss = { @",", "，", @"。", "！", @"？" };
-        for (int i = 0; i < ss.Length; i++)
+        int punctuationCount = 0;
+        string[] punctuationMarks = { @",", "，", @"。", "！", @"？" };
+        for (int i = 0; i < punctuationMarks.Length; i++)
         {
-            pp += Regex.Matches(S, @"" + ss[i]).Count; //获取个数
+            punctuationCount += Regex.Matches(S, @"" + punctuationMarks[i]).Count; //获取个数
         }
 
-        nn -= pp;
+        visibleLength -= punctuationCount;
 
 
-        float Ts = nn * speed;
+        float Ts = visibleLength * speed;
         talkText.text = string.Empty;
         nextBtn.gameObject.SetActive(false);
         // Kills the previous typing tween first. Killing it does not show the next button.
