@@ -128,41 +128,41 @@ public partial class readMessagePanel : MonoBehaviour
         List<CharacterManager.Character> characters = new List<CharacterManager.Character>();
         while (temp.FollowSentence != null)
         {
-            foreach (var index in temp.ShowingCharacter)
+            foreach (var character in temp.ShowingCharacter)
             {
-                if (!characters.Contains(index))
+                if (!characters.Contains(character))
                 {
-                    characters.Add(index);
+                    characters.Add(character);
                 }
             }
             temp = temp.FollowSentence;
         }
-        foreach (var index in temp.ShowingCharacter)
+        foreach (var character in temp.ShowingCharacter)
         {
-            if (!characters.Contains(index))
+            if (!characters.Contains(character))
             {
-                characters.Add(index);
+                characters.Add(character);
             }
         }
 
 
-        foreach (var index in characters)
+        foreach (var character in characters)
         {
-            var a = index.ID;
+            var characterID = character.ID;
             // Characters with an empty ID get no avatar.
-            if (a != string.Empty)
+            if (characterID != string.Empty)
             {
-                var avatar = Resources.Load<GameObject>("avatar/" + a);
+                var avatar = Resources.Load<GameObject>("avatar/" + characterID);
                 if (avatar)
                 {
                     avatar = Instantiate(avatar, OtherTalkRoot);
-                    avatar.name = a;
+                    avatar.name = characterID;
                     // Avatars start inactive, named by character ID.
                     avatar.SetActive(false);
                 }
                 else
                 {
-                    MonoBehaviour.print("找不到" + a);
+                    MonoBehaviour.print("找不到" + characterID);
                 }
             }
         }
