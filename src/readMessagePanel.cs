@@ -422,7 +422,7 @@ public partial class readMessagePanel : MonoBehaviour
         {
             if (ter != null)
             {
-                // Complete jumps to the full text and triggers OnKill, which shows the next
+                // Complete jumps to the full text and triggers OnComplete, which shows the next
                 // button.
                 ter.Complete();
             }
