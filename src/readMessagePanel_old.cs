@@ -123,12 +123,12 @@ public class readMessagePanel_old : MonoBehaviour
     //显示对话
     void showTalkText()
     {
-        // Each entry is "speakerID|text"; an entry without '|' makes ss[1] throw.
+        // Each entry is "speakerID|text"; an entry without '|' makes parts[1] throw.
         string info = talkList[taskIndex] as string;
 
-        string[] ss = info.Split('|');
+        string[] parts = info.Split('|');
 
-        int ID = int.Parse(ss[0]);
+        int ID = int.Parse(parts[0]);
         // Speaker 3 slides the left avatar in and pushes the other portrait off screen; the flags
         // stop a repeat slide.
         if (ID == 3)
@@ -198,11 +198,11 @@ public class readMessagePanel_old : MonoBehaviour
             pbjRoot.GetComponent<Text>().text = name;
         }
 
-        int length = ss[1].Length;
+        int length = parts[1].Length;
 
         // A "<color=#rrggbb>" tag plus "</color>" is 23 characters, so typing time counts visible
         // text only; this assumes a single colour tag.
-        if (ss[1].Contains("<color=#"))
+        if (parts[1].Contains("<color=#"))
         {
             length -= 23;
         }
@@ -217,7 +217,7 @@ public class readMessagePanel_old : MonoBehaviour
         {
             ter.Kill();
         }
-        ter = talkText.DOText(ss[1], time).OnComplete(showNextButton);
+        ter = talkText.DOText(parts[1], time).OnComplete(showNextButton);
     }
 
     void showNextButton()
