@@ -107,8 +107,8 @@ public class readSeleInfoPanel : MonoBehaviour
         else
         {
         // The portrait prefab is loaded by the character ID under Resources/avatar.
-        GameObject go1 = GameObject.Instantiate(Resources.Load<GameObject>("avatar/" + currentSelection.ShowingCharacter.ID), transform.Find("OtherTalkRoot"));
-            go1.transform.localPosition = new Vector3(-333, 0f, 0f);
+        GameObject portrait = GameObject.Instantiate(Resources.Load<GameObject>("avatar/" + currentSelection.ShowingCharacter.ID), transform.Find("OtherTalkRoot"));
+            portrait.transform.localPosition = new Vector3(-333, 0f, 0f);
             talk.localPosition = new Vector3(200, 30);
         }
 
