@@ -158,12 +158,12 @@ public class common_show_zhi : MonoBehaviour
         if (tr.transform.childCount == 0)
         {
             // Clicking this particular item does nothing.
-            if (go.GetComponent<OSA.SocialIntegration.Examples.ItemInfo1>().data.name == "reef10-16")
+            if (go.GetComponent<ItemInfo1>().data.name == "reef10-16")
             {
                 return;
             }
             this.MainImage.GetComponent<Animator>().SetTrigger("Combine");
-            var clickFish = go.GetComponent<OSA.SocialIntegration.Examples.ItemInfo1>();
+            var clickFish = go.GetComponent<ItemInfo1>();
             this.NewItemGet.gameObject.SetActive(true);
             this.NewItemGet.GetComponent<Image>().raycastTarget = true;
             this.CombineEffect.gameObject.SetActive(true);
