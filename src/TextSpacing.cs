@@ -61,7 +61,7 @@ public class TextSpacing : BaseMeshEffect
                     //得到所有的顶点信息
                     _vertex = _vertexs[j];
                     //通过修改顶点的位置来达到修改字间距的效果
-                    _vertex.position += Vector3.right * (float)(((int)((j - _lines[i].StartVertexIndex) / 6) * _textSpacing));
+                    _vertex.position += Vector3.right * ((j - _lines[i].StartVertexIndex) / 6 * _textSpacing);
                     //因为索引的移动 重新设置顶点缓冲区里每个字符所对应的顶点信息
                     _vertexs[j] = _vertex;
 
