@@ -6,25 +6,25 @@ using UnityEngine.UI;
 /// Loops a dots animation on the attached Text, retyping five dots each second forever.
 /// </summary>
 public class loadingText : MonoBehaviour {
-    Text tt;
-    Tweener dt;
+    Text label;
+    Tweener dotsTween;
 	// Use this for initialization
 	void Start () {
-        tt = transform.GetComponent<Text>();
+        label = transform.GetComponent<Text>();
         over();
     }
     void over()
     {
-        tt.text = string.Empty;
+        label.text = string.Empty;
         // OnKill restarts the animation, so each tween that finishes or is killed starts the next
         // one.
-        dt = tt.DOText(".....", 1).OnKill(over);
+        dotsTween = label.DOText(".....", 1).OnKill(over);
 
     }
     private void OnDestroy()
     {
         // Removes the restart hook so that killing the tween on teardown does not start a new
         // tween on a destroyed Text.
-        dt.OnKill(null);
+        dotsTween.OnKill(null);
     }
 }
