@@ -14,11 +14,11 @@ public class ProofPanelLoadItem : MiniGameSetUp
     public async override void SetUp()
     {
         print("读取物品");
-        ArrayList l = uiManager.instance.itemListName;
+        ArrayList itemNames = uiManager.instance.itemListName;
   
-        for (int i = 0; i < l.Count; i++)
+        for (int i = 0; i < itemNames.Count; i++)
         {
-            controller.Nodes[i].transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("item1/" + l[i].ToString());
+            controller.Nodes[i].transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("item1/" + itemNames[i].ToString());
             // A zero-length fade sets the icon fully opaque at once.
             controller.Nodes[i].transform.GetChild(0).GetComponent<Image>().DOFade(1, 0);
         }
@@ -36,9 +36,9 @@ public class ProofPanelLoadItem : MiniGameSetUp
         }
         await Task.Delay(1000);
         // Fills the icons again after one second.
-        for (int i = 0; i < l.Count; i++)
+        for (int i = 0; i < itemNames.Count; i++)
         {
-            controller.Nodes[i].transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("item1/" + l[i].ToString());
+            controller.Nodes[i].transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("item1/" + itemNames[i].ToString());
             controller.Nodes[i].transform.GetChild(0).GetComponent<Image>().DOFade(1, 0);
         }
 
