@@ -3,7 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 using System.Threading.Tasks;
-using System.Collections;
 public class ProofPanelLoadItem : MiniGameSetUp
 {
     public GameObject FocusImage;
