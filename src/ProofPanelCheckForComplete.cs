@@ -9,6 +9,6 @@ public class ProofPanelCheckForComplete : MiniGameCompletionCheck
     /// </summary>
     public override bool Check(MiniGameController controller)
     {
-        return CheckpointManager.Instance.GetCheckpoint(checkpointID).IsAllClear; ;
+        return CheckpointManager.Instance.GetCheckpoint(checkpointID).IsAllClear;
     }
 }
