@@ -128,41 +128,41 @@ public partial class readMessagePanel : MonoBehaviour
         List<CharacterManager.Character> characters = new List<CharacterManager.Character>();
         while (temp.FollowSentence != null)
         {
-            foreach (var index in temp.ShowingCharacter)
+            foreach (var character in temp.ShowingCharacter)
             {
-                if (!characters.Contains(index))
+                if (!characters.Contains(character))
                 {
-                    characters.Add(index);
+                    characters.Add(character);
                 }
             }
             temp = temp.FollowSentence;
         }
-        foreach (var index in temp.ShowingCharacter)
+        foreach (var character in temp.ShowingCharacter)
         {
-            if (!characters.Contains(index))
+            if (!characters.Contains(character))
             {
-                characters.Add(index);
+                characters.Add(character);
             }
         }
 
 
-        foreach (var index in characters)
+        foreach (var character in characters)
         {
-            var a = index.ID;
+            var characterID = character.ID;
             // Characters with an empty ID get no avatar.
-            if (a != string.Empty)
+            if (characterID != string.Empty)
             {
-                var avatar = Resources.Load<GameObject>("avatar/" + a);
+                var avatar = Resources.Load<GameObject>("avatar/" + characterID);
                 if (avatar)
                 {
                     avatar = Instantiate(avatar, OtherTalkRoot);
-                    avatar.name = a;
+                    avatar.name = characterID;
                     // Avatars start inactive, named by character ID.
                     avatar.SetActive(false);
                 }
                 else
                 {
-                    MonoBehaviour.print("找不到" + a);
+                    MonoBehaviour.print("找不到" + characterID);
                 }
             }
         }
@@ -269,23 +269,23 @@ public partial class readMessagePanel : MonoBehaviour
 
         // Typing time is based on the visible characters only. For example, 50 characters with one
         // colour tag and 3 punctuation marks give 50 - 23 - 3 = 24, so the time is 24 × speed.
-        int nn = S.Length;
-        int mm = 0;
-        mm += Regex.Matches(S, "<color=#").Count; //获取标签的个数
+        int visibleLength = S.Length;
+        int tagCount = 0;
+        tagCount += Regex.Matches(S, "<color=#").Count; //获取标签的个数
         // Assumes every colour tag, opening plus closing, takes exactly 23 characters.
-        nn -= 23 * mm;//每个标签占用23个字符                                                                                            
+        visibleLength -= 23 * tagCount;//每个标签占用23个字符                                                                                            
 
-        int pp = 0;
-        string[] ss = { @",", "，", @"。", "！", @"？" };
-        for (int i = 0; i < ss.Length; i++)
+        int punctuationCount = 0;
+        string[] punctuationMarks = { @",", "，", @"。", "！", @"？" };
+        for (int i = 0; i < punctuationMarks.Length; i++)
         {
-            pp += Regex.Matches(S, @"" + ss[i]).Count; //获取个数
+            punctuationCount += Regex.Matches(S, @"" + punctuationMarks[i]).Count; //获取个数
         }
 
-        nn -= pp;
+        visibleLength -= punctuationCount;
 
 
-        float Ts = nn * speed;
+        float Ts = visibleLength * speed;
         talkText.text = string.Empty;
         nextBtn.gameObject.SetActive(false);
         // Kills the previous typing tween first. Killing it does not show the next button.
@@ -422,7 +422,7 @@ public partial class readMessagePanel : MonoBehaviour
         {
             if (ter != null)
             {
-                // Complete jumps to the full text and triggers OnKill, which shows the next
+                // Complete jumps to the full text and triggers OnComplete, which shows the next
                 // button.
                 ter.Complete();
             }
