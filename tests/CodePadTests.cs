@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 18 (keypad login) and 19 (code pads).</summary>
+/// <summary>The keypad login and the code pads.</summary>
 public class CodePadTests : LevelTestBase
 {
     // A keypad as the scene holds it: the door it opens as first child, a screen of Texts and a row

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 33 (text effects) and 34 (small behaviours).</summary>
+/// <summary>Text effects and small behaviours.</summary>
 public class EffectsAndBehaviourTests : TestBase
 {
     static Text Label(string text) => Make<Text>("label", null, t => t.text = text);

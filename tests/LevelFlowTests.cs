@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 2: the level flow and the shared panels of GameManager.</summary>
+/// <summary>The level flow and the shared panels of GameManager.</summary>
 public class LevelFlowTests : LevelTestBase
 {
     static GameManager Game => GameManager.GetInstance();

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 5, 6, 9 and 10: the complete actions, completion checks, random set-up and whole-board save
-/// of the node mini-games, joined to a controller and run by clicks on its nodes.
+/// The complete actions, completion checks, random set-up and whole-board save of the node
+/// mini-games, joined to a controller and run by clicks on its nodes.
 /// </summary>
 public class MiniGamePartsTests : LevelTestBase
 {

@@ -4,8 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 5, 6, 9 and 10: the node mini-game controller with the parts that register on it through
-/// the MiniGame* bases.
+/// The node mini-game controller with the parts that register on it through the MiniGame* bases.
 /// </summary>
 public class MiniGameTests : TestBase
 {

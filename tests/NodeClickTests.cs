@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 7: the click parts of the node mini-games.</summary>
+/// <summary>The click parts of the node mini-games.</summary>
 public class NodeClickTests : TestBase
 {
     static Sprite Sp(string name) => Resources.Load<Sprite>("test/" + name);

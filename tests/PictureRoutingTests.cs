@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 20 (linked pictures), 21 (number swap), 22 (figure routing) and 23 (item slot).</summary>
+/// <summary>Linked pictures, number swap, figure routing and the item slot.</summary>
 public class PictureRoutingTests : LevelTestBase
 {
     static bool Solved() => SQLManager.GetInstance().GetOverGuiZi(1, 1, 5) == 1;

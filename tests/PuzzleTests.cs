@@ -6,7 +6,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 11-17: the dedicated puzzles.</summary>
+/// <summary>The dedicated puzzles.</summary>
 public class PuzzleTests : TestBase
 {
     static Sprite Sp(string name) => Resources.Load<Sprite>("test/" + name);
@@ -45,7 +45,7 @@ public class PuzzleTests : TestBase
 
     static void OnClick(GameObject go, UnityAction action) => go.AddComponent<Button>().onClick.AddListener(action);
 
-    // ---- 11. Pipes: a 4x4 grid; cells 1 and 2 hold line one's "h" tiles, cell 3 line two's "x".
+    // ---- Pipes: a 4x4 grid; cells 1 and 2 hold line one's "h" tiles, cell 3 line two's "x".
 
     PipeGameController pipe;
     GameObject[] cells;
@@ -147,7 +147,7 @@ public class PuzzleTests : TestBase
         Assert.Equal(shown, cells.Select(c => c.GetComponent<Image>().sprite.name));
     }
 
-    // ---- 12 and 13. Level 3, scene 3: the scene manager, the inventory bar and the scene's hotspots.
+    // ---- Books, level 3, scene 3: the scene manager, the inventory bar and the scene's hotspots.
 
     Transform hotspots;
 
@@ -166,7 +166,7 @@ public class PuzzleTests : TestBase
         foreach (var item in items) gameSceneManager.instance.getItem(null, item, 1);
     }
 
-    // ---- 12. Bookshelf: six books, each with its sliding part as child 0, then two other children.
+    // ---- Bookshelf: six books, each with its sliding part as child 0, then two other children.
 
     BookClickController shelf;
     ClickBookScript[] books;
@@ -238,7 +238,7 @@ public class PuzzleTests : TestBase
         Assert.Equal(1, opened);
     }
 
-    // ---- 13. Put books: five places; place i has the hotspots btn_(10+5i) onwards, one per book.
+    // ---- Put books: five places; place i has the hotspots btn_(10+5i) onwards, one per book.
 
     PutBookScirpt[] places;
 
@@ -325,7 +325,7 @@ public class PuzzleTests : TestBase
         Assert.All(Room(), go => Assert.True(go.activeSelf));
     }
 
-    // ---- 14. Knobs: five knobs, knob 0 turns knob 1 with it.
+    // ---- Knobs: five knobs, knob 0 turns knob 1 with it.
 
     KnobScript[] knobs;
 
@@ -377,7 +377,7 @@ public class PuzzleTests : TestBase
         Assert.Equal(1, opened);
     }
 
-    // ---- 15. Number tree: leaves 0-3 and 6 hold numbers, 8 and 9 are the player's colours, 10 the result.
+    // ---- Number tree: leaves 0-3 and 6 hold numbers, 8 and 9 are the player's colours, 10 the result.
 
     MiniGame1NodeController[] tree;
     MiniGame1Controller submit;
@@ -464,7 +464,7 @@ public class PuzzleTests : TestBase
         Assert.Equal(tree[5].Node.IsRed ? "0" : "1", sql.GetOtherInfo("MiniGame1Color5", "", 0, 0));
     }
 
-    // ---- 16. Tap order: three tiles.
+    // ---- Tap order: three tiles.
 
     MiniGame2NodeController[] taps;
     MiniGame2Controller tapGame;
@@ -505,7 +505,7 @@ public class PuzzleTests : TestBase
         Assert.Equal(1, opened);
     }
 
-    // ---- 17. Wheel lock over the symbols A, B, C.
+    // ---- Wheel lock over the symbols A, B, C.
 
     static Sprite[] Symbols => new[] { Sp("A"), Sp("B"), Sp("C") };
     PasswordLockController wheels;

@@ -1,7 +1,7 @@
 using SQLiter;
 using Xunit;
 
-/// <summary>Job 1: the save store, SQLManager over SQLiteTT.</summary>
+/// <summary>The save store, SQLManager over SQLiteTT.</summary>
 public class SaveStoreTests : TestBase
 {
     static SQLManager Store => SQLManager.GetInstance();

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 8: text and key locks.</summary>
+/// <summary>Text and key locks.</summary>
 public class TextLockTests : TestBase
 {
     static Sprite Sp(string name) => Resources.Load<Sprite>("test/" + name);
