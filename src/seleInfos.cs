@@ -29,14 +29,14 @@ public class seleInfos : MonoBehaviour
     public static ArrayList getTalkList(int time)
     {
         string countryy = string.Empty;
-        SystemLanguage a = Application.systemLanguage;
+        SystemLanguage lang = Application.systemLanguage;
         // Every Chinese variant uses the same entry; languages other than Chinese and Japanese use
         // "USA".
-        if (a == SystemLanguage.Chinese || a == SystemLanguage.ChineseSimplified || a == SystemLanguage.ChineseTraditional)
+        if (lang == SystemLanguage.Chinese || lang == SystemLanguage.ChineseSimplified || lang == SystemLanguage.ChineseTraditional)
         {
             countryy = "中国";
         }
-        else if (a == SystemLanguage.Japanese)
+        else if (lang == SystemLanguage.Japanese)
         {
             countryy = "日本";
         }
@@ -67,14 +67,14 @@ public class seleInfos : MonoBehaviour
 
     private void newRead()
     {
-        TextAsset ss = Resources.Load("Data/seleInfo") as TextAsset;//根据地址路径加入文件
-        LitJson .JsonData aa = LitJson.JsonMapper.ToObject(ss .text );//读取信息（先转换成列表）
-        for (int i = 0; i < aa.Count;i++ )
+        TextAsset txt = Resources.Load("Data/seleInfo") as TextAsset;//根据地址路径加入文件
+        LitJson.JsonData jd = LitJson.JsonMapper.ToObject(txt.text);//读取信息（先转换成列表）
+        for (int i = 0; i < jd.Count;i++ )
         {
-            Dictionary<string, ArrayList> abc = new Dictionary<string, ArrayList>();
+            Dictionary<string, ArrayList> countryOptions = new Dictionary<string, ArrayList>();
             ArrayList getLanuageList = new ArrayList();
-            string listCountry = aa[i]["国家"].ToString();//读取的国家
-            string listTimeID = aa[i]["选择ID"].ToString();//读取对应的ID
+            string listCountry = jd[i]["国家"].ToString();//读取的国家
+            string listTimeID = jd[i]["选择ID"].ToString();//读取对应的ID
             if (listTimeID == string.Empty)
             {
                 // Reading stops at the first row with an empty ID, so rows after it are never
@@ -84,17 +84,17 @@ public class seleInfos : MonoBehaviour
             // Normalising through int.Parse makes "07" and "7" the same key, and throws on a
             // non-numeric ID.
             listTimeID = int.Parse(listTimeID).ToString();
-            string listA = aa[i]["选A"].ToString();
-            string listB = aa[i]["选B"].ToString();
-            string listC = aa[i]["选C"].ToString();
-            string listD = aa[i]["选D"].ToString();
+            string listA = jd[i]["选A"].ToString();
+            string listB = jd[i]["选B"].ToString();
+            string listC = jd[i]["选C"].ToString();
+            string listD = jd[i]["选D"].ToString();
             getLanuageList.Add(listA);
             getLanuageList.Add(listB);
             getLanuageList.Add(listC);
             getLanuageList.Add(listD);
             List<Dictionary<string, ArrayList>> saveCountType = new List<Dictionary<string, ArrayList>>();
-            abc.Add(listCountry, getLanuageList);//往字典中添加国家及文字列表
-            saveCountType.Add(abc);
+            countryOptions.Add(listCountry, getLanuageList);//往字典中添加国家及文字列表
+            saveCountType.Add(countryOptions);
             try
             {
                 // Add throws on a repeated ID, and the catch then appends this country's entry to
@@ -102,7 +102,7 @@ public class seleInfos : MonoBehaviour
                 langhuageDire.Add(listTimeID, saveCountType);
             }catch(System.ArgumentException)
             {
-                langhuageDire[listTimeID].Add(abc);
+                langhuageDire[listTimeID].Add(countryOptions);
             }
         }       
     }
