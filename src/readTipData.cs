@@ -25,11 +25,11 @@ public class readTipData : MonoBehaviour
     public static string getInfo(int gameID, int Page)
     {
         string contury = string.Empty;
-        SystemLanguage contuyr1 = Application.systemLanguage;
+        SystemLanguage lang = Application.systemLanguage;
         // Any language other than Chinese or Japanese falls back to the third country key.
-        if (contuyr1 == SystemLanguage.Chinese || contuyr1 == SystemLanguage.ChineseSimplified || contuyr1 == SystemLanguage.ChineseTraditional)
+        if (lang == SystemLanguage.Chinese || lang == SystemLanguage.ChineseSimplified || lang == SystemLanguage.ChineseTraditional)
             contury = "中国";
-        else if (contuyr1 == SystemLanguage.Japanese)
+        else if (lang == SystemLanguage.Japanese)
             contury = "日本";
         else
             contury = "美国";
