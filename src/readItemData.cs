@@ -58,9 +58,9 @@ public class readItemData : MonoBehaviour
   
     void newRead()
     {
-        TextAsset jsonPath = Resources.Load("Data/itemPro") as TextAsset;
+        TextAsset txt = Resources.Load("Data/itemPro") as TextAsset;
 
-        var j = JsonMapper.ToObject(jsonPath.text);
+        var j = JsonMapper.ToObject(txt.text);
 
         // Expects a JSON array of rows that carry the Chinese-named id and name columns.
         for (int i = 0; i < j.Count; i++)
