@@ -68,9 +68,6 @@ public class readTipData : MonoBehaviour
             Dictionary<string, string> contury_info = new Dictionary<string, string>();
             Dictionary<string, Dictionary<string, string>> page_contury_info =
                         new Dictionary<string, Dictionary<string, string>>();
-            Dictionary<string, Dictionary<string, Dictionary<string, string>>> gameid_page_contury_info =
-                    new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
-            ArrayList contury_info_Arr = new ArrayList();
             string contury = sysJD[i]["国家"].ToString();
             string gameid = sysJD[i]["GameID"].ToString();
             string page = sysJD[i]["Page"].ToString();

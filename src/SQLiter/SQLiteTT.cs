@@ -196,7 +196,6 @@ namespace SQLiter
         {
             // Reads the count from column 2 (times) of the row for this name in the current level;
             // 0 if there is none.
-            int str = 0;
             _connection.Open();
             _command.CommandText = "SELECT * FROM " +
                                    SQL_TABLE_NAME_INVENTORY +
