@@ -12,7 +12,7 @@ using UnityEngine.UI;
 static class Program
 {
     static click_by_one_by1 pad;
-    static GameObject padStep, drawer;
+    static GameObject drawer;
     static MiniGameController swapGame;
     static GameObject prize;
     static Sprite[] pictures;
@@ -91,11 +91,10 @@ static class Program
         Transform uiRoot = Node("Root", Node("Canvas_ui", null).transform).transform;
         Make<uiManager>("uiManager", uiRoot, u => u.content = Node("content", u.transform).transform);
 
-        drawer = Node("drawer", uiRoot.transform);
+        drawer = Node("drawer", uiRoot);
         drawer.SetActive(false);
         pad = Make<click_by_one_by1>("codePad", uiRoot, p =>
         {
-            padStep = p.gameObject;
             p.LevelInGame = 1;
             p.sceneInGame = 1;
             p.saveOpenInfoKey = "g1_s1_pad";
